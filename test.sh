@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Builds the whole solution and runs the xunit tests under Mono and Xvfb.
+set -eo pipefail
+cd "$(dirname "$0")"
+dotnet build iScada.sln -nologo -v q
+runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}" /opt/nuget/packages -path '*xunit.runner.console/2.9.3/tools/net48/xunit.console.exe' 2>/dev/null | head -1)
+export MONO_IOMAP=all
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/iScada.Tests/bin/Debug/net48/iScada.Tests.dll -noshadow -xml test-results.xml "$@"

@@ -1,0 +1,9 @@
+using Xunit;
+namespace iScada.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void Builds() { Assert.NotNull(typeof(iScadaBasic.OPCInfo)); }
+    }
+}
