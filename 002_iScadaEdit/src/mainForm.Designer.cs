@@ -350,6 +350,7 @@ namespace iScadaEdit
             this.dockPanel1.RightToLeftLayout = true;
             this.dockPanel1.Size = new System.Drawing.Size(682, 394);
             this.dockPanel1.TabIndex = 3;
+            this.dockPanel1.Theme = new DockTheme.PlainTheme();
             // 
             // contextMenuStripnew
             // 

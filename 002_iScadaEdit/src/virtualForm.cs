@@ -20,7 +20,7 @@ using iScadaBasic;
 
 namespace iScadaEdit
 {
-    public partial class virtualForm : WeifenLuo.WinFormsUI.Docking.ToolWindow
+    public partial class virtualForm : ToolWindow
     {
         /// <summary>
         /// Replaced entirely by LoadVar. SaveVar updates the matching device inside it and then
