@@ -150,24 +150,33 @@ namespace iScada.Tests
         }
 
         [Theory]
-        [InlineData(1, typeof(DrawLine))]
-        [InlineData(3, typeof(DrawCircle))]
-        [InlineData(4, typeof(DrawRectangle))]
-        [InlineData(5, typeof(DrawText))]
-        [InlineData(6, typeof(DrawButton))]
-        [InlineData(7, typeof(DrawPic))]
-        [InlineData(9, typeof(DrawCurve))]
-        public void EachToolAddsItsShapeFromADrag(int graphType, System.Type type)
+        [InlineData("CommandLine", typeof(DrawLine))]
+        [InlineData("CommandCircle", typeof(DrawCircle))]
+        [InlineData("CommandRetangle", typeof(DrawRectangle))]
+        [InlineData("CommandText", typeof(DrawText))]
+        [InlineData("CommandButton", typeof(DrawButton))]
+        [InlineData("CommandPic", typeof(DrawPic))]
+        [InlineData("CommandCurve", typeof(DrawCurve))]
+        public void EachEditorToolAddsItsShapeFromADrag(string command, System.Type type)
         {
-            Canvas c = new Canvas { DrawingType = graphType };
-            c.Drag(60, 40, 10, 10);
-            BaseDrawObject o = Assert.Single(c.List);
-            Assert.IsType(type, o);
-            Assert.Equal(graphType, o.GraphType);
-            Assert.Equal(new Rectangle(10, 10, 50, 30), o.GetBounds());
-            Assert.Same(o, c.Document.SelectedDrawObjectList[0]);
-            c.Down(5, 5); c.Up(5, 5);   // a click without a drag adds nothing
-            Assert.Single(c.List);
+            using (var f = new iScadaEdit.FormEdit())
+            {
+                f.NewFormEdit("Form1", 400, 300);
+                RuntimeTests.Call(f, command);
+                Assert.True(f.IsDrawing());
+                System.Action<string, int, int> mouse = (ev, x, y) =>
+                    RuntimeTests.Call(f.drawArea, ev, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                mouse("OnMouseDown", 60, 40); mouse("OnMouseMove", 10, 10); mouse("OnMouseUp", 10, 10);
+                BaseDrawObject o = Assert.Single(f.drawArea.Document.DrawObjectList);
+                Assert.IsType(type, o);
+                Assert.Equal(((BaseDrawObject)System.Activator.CreateInstance(type)).GraphType, o.GraphType);
+                Assert.Equal(new Rectangle(10, 10, 50, 30), o.GetBounds());
+                Assert.Same(o, f.drawArea.Document.SelectedDrawObjectList[0]);
+                mouse("OnMouseDown", 5, 5); mouse("OnMouseUp", 5, 5);   // a click without a drag adds nothing
+                Assert.Single(f.drawArea.Document.DrawObjectList);
+                f.CommandPointer();
+                Assert.False(f.IsDrawing());
+            }
         }
 
         [Fact]
