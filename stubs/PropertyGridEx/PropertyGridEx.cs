@@ -11,19 +11,13 @@ namespace PropertyGridEx
 {
     public class PropertyGridEx : PropertyGrid
     {
-        bool showCustomProperties;
-
         public CustomPropertyCollection Item { get; } = new CustomPropertyCollection();
 
         /// <summary>When true the grid shows the items of Item.</summary>
         public bool ShowCustomProperties
         {
-            get { return showCustomProperties; }
-            set
-            {
-                showCustomProperties = value;
-                SelectedObject = value ? Item : null;
-            }
+            get { return SelectedObject == Item; }
+            set { SelectedObject = value ? Item : null; }
         }
     }
 
