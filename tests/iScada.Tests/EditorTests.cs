@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using PropertyGridEx;
 using VisualGraph;
+using iScadaBasic;
 using Xunit;
 using static iScada.Tests.RuntimeTests;
 
@@ -157,6 +158,45 @@ namespace iScada.Tests
             Assert.Equal("#设置变量值#VirtualDev1_Var1#5#", ((CustomProperty)click.CustomProperty).OnClick(click, null));
             frm.CloseProject();
             frm.Dispose();
+        }
+
+        [Fact]
+        public void DeviceSettingsInThePropertyPaneAreWrittenToTheDevice()
+        {
+            var frm = new iScadaEdit.mainForm();
+            frm.Show();
+            NewProject(frm);
+            TreeView tree = Field<iScadaEdit.Solution>(frm, "m_solutionExplorer").solutionwindow;
+            PropertyGrid grid = Field<iScadaEdit.Property>(frm, "m_propertyWindow").propertyGrid;
+            foreach (var kind in new[] { new[] { "ToolStripMenuItemUser_Click", "ModbusTcp驱动", "Ip", "127.0.0.1", "Port", "1502" },
+                                         new[] { "ToolStripMenuItemOPC_Click", "ModbusRtu驱动", "PortName", "/tmp/ttyA", "BaudRate", "19200" } })
+            {
+                tree.SelectedNode = Node(tree, "设备驱动");
+                Call(frm, kind[0], Click);
+                tree.SelectedNode = Node(tree, "设备驱动/" + kind[1]);
+                Call(frm, "ToolStripMenuItemNew_Click", Click);
+                TreeNode dev = tree.SelectedNode = Node(tree, "设备驱动/" + kind[1]).Nodes[0];
+                Call(frm, "solutionwindow_MouseClick", tree, new MouseEventArgs(MouseButtons.Left, 1, dev.Bounds.X + 2, dev.Bounds.Y + 2, 0));
+                for (int i = 2; i < 6; i += 2)
+                {
+                    var item = System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)[kind[i]];
+                    object old = item.GetValue(grid.SelectedObject);
+                    item.SetValue(grid.SelectedObject, Convert.ChangeType(kind[i + 1], item.PropertyType));
+                    GridItem root = grid.SelectedGridItem;
+                    while (root.Parent != null) root = root.Parent;
+                    GridItem changed = All(root).First(g => g.Label == kind[i]);
+                    Call(grid, "OnPropertyValueChanged", new PropertyValueChangedEventArgs(changed, old));
+                }
+                DeviceManage dm = Devices().Single(d => d.Text == dev.Text).DeviceList[0];
+                Assert.Equal(new[] { kind[3], kind[5] }, new[] { dm.DeviceAddr, kind[4] == "Port" ? dm.Rename : dm.BaudRate.ToString() });
+            }
+            frm.CloseProject();
+            frm.Dispose();
+        }
+
+        static IEnumerable<GridItem> All(GridItem g)
+        {
+            return new[] { g }.Concat(g.GridItems.Cast<GridItem>().SelectMany(All));
         }
     }
 }
