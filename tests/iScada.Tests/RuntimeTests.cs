@@ -213,7 +213,7 @@ namespace iScada.Tests
             };
             List<string> dialogs;
             var f = Open(Project(true, new BaseDrawObject[0],
-                new[] { Virtual("VirtualDev1_Var1", 1, 5, 40), Virtual("VirtualDev1_Var3", 1, 2, 100000) }, rule), out dialogs);
+                new[] { Virtual("VirtualDev1_Var1", 1, 5, 250), Virtual("VirtualDev1_Var3", 1, 2, 100000) }, rule), out dialogs);
             try
             {
                 Pump(4000, () => Screen(f, "Form2").Visible);
