@@ -1290,7 +1290,7 @@ namespace iScadaEdit
                 this.m_solutionExplorer.closeTreeSolution();
                 this.m_solutionExplorer.initTreeSolution();
             }
-            openFileDialog1.Filter = "iScada Files (*.iscada)|*.iscada";
+            openFileDialog1.Filter = "iScada Files (*.iScada)|*.iScada";
             openFileDialog1.InitialDirectory = "";
             openFileDialog1.Title = "打开工程文件";
             openFileDialog1.FileName = "";
@@ -1302,7 +1302,7 @@ namespace iScadaEdit
                 myProjectPath = new FileInfo(theFileName).DirectoryName;
                 string theName = new FileInfo(theFileName).Name;
                 // Removes the seven-character ".iScada" suffix. For "Demo.iScada" this gives
-                // "Demo". The filter matches "*.iscada" regardless of case, but Contains is
+                // "Demo". The filter matches "*.iScada" regardless of case, but Contains is
                 // case-sensitive, so a lower-case ".iscada" leaves myProjectName unset.
                 if (theName.Contains(".iScada"))
                 {

@@ -26,7 +26,7 @@ blocks = {k: ModbusSparseDataBlock({int(a): v for a, v in table.get(k, {}).items
           for k in ("co", "di", "hr", "ir")}
 context = ModbusServerContext(slaves=ModbusSlaveContext(zero_mode=True, **blocks), single=True)
 if mode == "tcp":
-    StartTcpServer(context=context, address=("127.0.0.1", int(where)))
+    StartTcpServer(context=context, address=("127.0.0.1", int(where)), allow_reuse_address=True)
 else:
     StartSerialServer(context=context, framer=ModbusRtuFramer, port=where,
                       baudrate=int(sys.argv[4]) if len(sys.argv) > 4 else 9600)
