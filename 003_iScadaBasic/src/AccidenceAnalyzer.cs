@@ -13,8 +13,19 @@ namespace iScadaBasic
 
 	public class Operand
 	{
-		public OperandType Type { get; set; }
-		public object Value { get; set; }
+		private OperandType type;
+		private object value;
+
+		public OperandType Type
+		{
+			set{type=value;}
+			get{return type;}
+		}
+		public object Value
+		{
+			set{this.value=value;}
+			get{return this.value;}
+		}
 	}
 
 	public delegate bool AccidenceAnalysisHandler(ref Operand opd);
@@ -251,7 +262,9 @@ namespace iScadaBasic
 					return Norm(r);
 				}
 				if (!eval) return null;
-				Operand opd = new Operand { Type = OperandType.VAR, Value = t };
+				Operand opd = new Operand();
+				opd.Type = OperandType.VAR;
+				opd.Value = t;
 				if (owner.OnAccidenceAnalysis == null)
 					throw new InvalidOperationException(t);
 				// A handler that does not know the name answers false with the value it gives it.
