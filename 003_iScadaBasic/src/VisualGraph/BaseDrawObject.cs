@@ -19,46 +19,204 @@ namespace VisualGraph
 		protected Color shownEdge = Color.Empty;
 		protected Color shownFill = Color.Empty;
 
-		public int GraphType { get; set; }
-		public string Id { get; set; } = "";
-		public int X { get; set; }
-		public int Y { get; set; }
-		public int Width { get; set; }
-		public int Height { get; set; }
-		public int LineWidth { get; set; } = 1;
-		public bool Visible { get; set; } = true;
-		public int Alpha { get; set; } = 255;
-		public DashStyle DashStyle { get; set; } = DashStyle.Solid;
-		public bool Selectable { get; set; } = true;
-		public Point StartPoint { get; set; }
+		private int graphtype;
+		private string id="";
+		private int x;
+		private int y;
+		private int width;
+		private int height;
+		private int linewidth=1;
+		private bool visible=true;
+		private int alpha=255;
+		private DashStyle dashstyle=DashStyle.Solid;
+		private bool selectable=true;
+		private Point startpoint;
+		private bool run;
+		private bool locked;
+		private bool bhaveaction;
+		private string format="{0:F2}Unit";
+		private string eventcontent1="";
+		private string eventcontent2="";
+
+		private string edgecolorname="";
+		private string edgewidthname="";
+		private string visiblename="";
+		private string fillcolorname="";
+		private string xname="";
+		private string yname="";
+		private string widthname="";
+		private string heightname="";
+		private string textname="";
+
+		private Color linecolor=Color.FromArgb(0, 0, 0);
+		private Color fillcolor=Color.FromArgb(211, 211, 211);
+		private Color newedgecolor=Color.FromArgb(0, 255, 0);
+		private Color newfillcolor=Color.FromArgb(255, 0, 0);
+
+		public int GraphType
+		{
+			set{graphtype=value;}
+			get{return graphtype;}
+		}
+		public string Id
+		{
+			set{id=value;}
+			get{return id;}
+		}
+		public int X
+		{
+			set{x=value;}
+			get{return x;}
+		}
+		public int Y
+		{
+			set{y=value;}
+			get{return y;}
+		}
+		public int Width
+		{
+			set{width=value;}
+			get{return width;}
+		}
+		public int Height
+		{
+			set{height=value;}
+			get{return height;}
+		}
+		public int LineWidth
+		{
+			set{linewidth=value;}
+			get{return linewidth;}
+		}
+		public bool Visible
+		{
+			set{visible=value;}
+			get{return visible;}
+		}
+		public int Alpha
+		{
+			set{alpha=value;}
+			get{return alpha;}
+		}
+		public DashStyle DashStyle
+		{
+			set{dashstyle=value;}
+			get{return dashstyle;}
+		}
+		public bool Selectable
+		{
+			set{selectable=value;}
+			get{return selectable;}
+		}
+		public Point StartPoint
+		{
+			set{startpoint=value;}
+			get{return startpoint;}
+		}
 		/// <summary>Run mode (set by the runtime): the object is not selected by the editing pointer.</summary>
 		[XmlIgnore]
-		public bool Run { get; set; }
+		public bool Run
+		{
+			set{run=value;}
+			get{return run;}
+		}
 		/// <summary>A locked object is not moved by the pointer; it is still hit-tested.</summary>
-		public bool Lock { get; set; }
-		public bool bHaveAction { get; set; }
-		public string Format { get; set; } = "{0:F2}Unit";
-		public string eventContent1 { get; set; } = "";
-		public string eventContent2 { get; set; } = "";
+		public bool Lock
+		{
+			set{locked=value;}
+			get{return locked;}
+		}
+		public bool bHaveAction
+		{
+			set{bhaveaction=value;}
+			get{return bhaveaction;}
+		}
+		public string Format
+		{
+			set{format=value;}
+			get{return format;}
+		}
+		public string eventContent1
+		{
+			set{eventcontent1=value;}
+			get{return eventcontent1;}
+		}
+		public string eventContent2
+		{
+			set{eventcontent2=value;}
+			get{return eventcontent2;}
+		}
 
-		public string edgeColorName { get; set; } = "";
-		public string edgeWidthName { get; set; } = "";
-		public string visibleName { get; set; } = "";
-		public string FillColorName { get; set; } = "";
-		public string xName { get; set; } = "";
-		public string yName { get; set; } = "";
-		public string widthName { get; set; } = "";
-		public string heightName { get; set; } = "";
-		public string textName { get; set; } = "";
+		public string edgeColorName
+		{
+			set{edgecolorname=value;}
+			get{return edgecolorname;}
+		}
+		public string edgeWidthName
+		{
+			set{edgewidthname=value;}
+			get{return edgewidthname;}
+		}
+		public string visibleName
+		{
+			set{visiblename=value;}
+			get{return visiblename;}
+		}
+		public string FillColorName
+		{
+			set{fillcolorname=value;}
+			get{return fillcolorname;}
+		}
+		public string xName
+		{
+			set{xname=value;}
+			get{return xname;}
+		}
+		public string yName
+		{
+			set{yname=value;}
+			get{return yname;}
+		}
+		public string widthName
+		{
+			set{widthname=value;}
+			get{return widthname;}
+		}
+		public string heightName
+		{
+			set{heightname=value;}
+			get{return heightname;}
+		}
+		public string textName
+		{
+			set{textname=value;}
+			get{return textname;}
+		}
 
 		[XmlIgnore]
-		public Color LineColor { get; set; } = Color.FromArgb(0, 0, 0);
+		public Color LineColor
+		{
+			set{linecolor=value;}
+			get{return linecolor;}
+		}
 		[XmlIgnore]
-		public Color FillColor { get; set; } = Color.FromArgb(211, 211, 211);
+		public Color FillColor
+		{
+			set{fillcolor=value;}
+			get{return fillcolor;}
+		}
 		[XmlIgnore]
-		public Color newEdgeColor { get; set; } = Color.FromArgb(0, 255, 0);
+		public Color newEdgeColor
+		{
+			set{newedgecolor=value;}
+			get{return newedgecolor;}
+		}
 		[XmlIgnore]
-		public Color newFillColor { get; set; } = Color.FromArgb(255, 0, 0);
+		public Color newFillColor
+		{
+			set{newfillcolor=value;}
+			get{return newfillcolor;}
+		}
 
 		[Browsable(false)]
 		public string LineColorXmlWrapper { get { return ToXml(LineColor); } set { LineColor = FromXml(value); } }

@@ -15,20 +15,53 @@ namespace VisualGraph
 		// Shapes copied by Copy(), shared by all screens, so a copy can be pasted on another screen.
 		static List<BaseDrawObject> clipboard = new List<BaseDrawObject>();
 
-		public string Name { get; set; } = "";
-		public bool IsMainform { get; set; }
-		public LineStyle LineStyle { get; set; } = new LineStyle();
-		public FillStyle FillStyle { get; set; } = new FillStyle();
+		private string name="";
+		private bool ismainform;
+		private LineStyle linestyle=new LineStyle();
+		private FillStyle fillstyle=new FillStyle();
+		private List<BaseDrawObject> drawobjectlist=new List<BaseDrawObject>();
+		private List<BaseDrawObject> selecteddrawobjectlist=new List<BaseDrawObject>();
+
+		public string Name
+		{
+			set{name=value;}
+			get{return name;}
+		}
+		public bool IsMainform
+		{
+			set{ismainform=value;}
+			get{return ismainform;}
+		}
+		public LineStyle LineStyle
+		{
+			set{linestyle=value;}
+			get{return linestyle;}
+		}
+		public FillStyle FillStyle
+		{
+			set{fillstyle=value;}
+			get{return fillstyle;}
+		}
 
 		[Browsable(false)]
-		public List<BaseDrawObject> DrawObjectList { get; } = new List<BaseDrawObject>();
+		public List<BaseDrawObject> DrawObjectList
+		{
+			get{return drawobjectlist;}
+		}
 
 		[XmlIgnore, Browsable(false)]
-		public List<BaseDrawObject> SelectedDrawObjectList { get; } = new List<BaseDrawObject>();
+		public List<BaseDrawObject> SelectedDrawObjectList
+		{
+			get{return selecteddrawobjectlist;}
+		}
 
 		public void Copy()
 		{
-			clipboard = SelectedDrawObjectList.ConvertAll(o => o.Clone());
+			clipboard = new List<BaseDrawObject>();
+			foreach (BaseDrawObject o in SelectedDrawObjectList)
+			{
+				clipboard.Add(o.Clone());
+			}
 		}
 
 		/// <summary>Adds a copy of what was copied, 10 pixels further than the last paste, and selects it.</summary>
@@ -75,26 +108,68 @@ namespace VisualGraph
 
 		public static FillStyle Default { get { return new FillStyle(); } }
 
-		public int Alpha { get; set; } = 255;
+		private int alpha=255;
+		private Color color=Color.FromArgb(255, 255, 255);
+		private FillPatternStyle fillpattern;
+		private Image imagepattern;
+
+		public int Alpha
+		{
+			set{alpha=value;}
+			get{return alpha;}
+		}
 		[XmlIgnore]
-		public Color Color { get; set; } = Color.FromArgb(255, 255, 255);
+		public Color Color
+		{
+			set{color=value;}
+			get{return color;}
+		}
 		[Browsable(false)]
 		public string ColorXmlWrapper { get { return BaseDrawObject.ToXml(Color); } set { Color = BaseDrawObject.FromXml(value); } }
-		public FillPatternStyle FillPattern { get; set; }
+		public FillPatternStyle FillPattern
+		{
+			set{fillpattern=value;}
+			get{return fillpattern;}
+		}
 		[XmlIgnore]
-		public Image ImagePattern { get; set; }
+		public Image ImagePattern
+		{
+			set{imagepattern=value;}
+			get{return imagepattern;}
+		}
 	}
 
 	public class LineStyle
 	{
 		public static LineStyle Default { get { return new LineStyle(); } }
 
-		public int Alpha { get; set; } = 255;
+		private int alpha=255;
+		private Color color2=Color.FromArgb(0, 0, 0);
+		private DashStyle dashstyle=DashStyle.Solid;
+		private int width=1;
+
+		public int Alpha
+		{
+			set{alpha=value;}
+			get{return alpha;}
+		}
 		[XmlIgnore]
-		public Color Color2 { get; set; } = Color.FromArgb(0, 0, 0);
+		public Color Color2
+		{
+			set{color2=value;}
+			get{return color2;}
+		}
 		[Browsable(false)]
 		public string ColorXmlWrapper { get { return BaseDrawObject.ToXml(Color2); } set { Color2 = BaseDrawObject.FromXml(value); } }
-		public DashStyle DashStyle { get; set; } = DashStyle.Solid;
-		public int Width { get; set; } = 1;
+		public DashStyle DashStyle
+		{
+			set{dashstyle=value;}
+			get{return dashstyle;}
+		}
+		public int Width
+		{
+			set{width=value;}
+			get{return width;}
+		}
 	}
 }

@@ -42,9 +42,15 @@ namespace VisualGraph
 	/// <summary>GraphType 2: a closed polygon; Points are relative to (X, Y).</summary>
 	public class DrawPolygon : BaseDrawObject
 	{
+		private List<Point> points=new List<Point>();
+
 		public DrawPolygon() { GraphType = 2; }
 
-		public List<Point> Points { get; set; } = new List<Point>();
+		public List<Point> Points
+		{
+			set{points=value;}
+			get{return points;}
+		}
 
 		/// <summary>The configured edge colour (stored as LineColor).</summary>
 		[XmlIgnore]
@@ -161,17 +167,25 @@ namespace VisualGraph
 	/// <summary>GraphType 5: a text in a filled, framed rectangle.</summary>
 	public class DrawText : BaseDrawQuardShape
 	{
+		private string text="文本";
+
 		public DrawText() { GraphType = 5; }
 
-		public string Text { get; set; } = "文本";
+		public string Text
+		{
+			set{text=value;}
+			get{return text;}
+		}
 
 		public override void Draw(Graphics g)
 		{
 			Rectangle r = GetBounds();
 			using (Brush brush = new SolidBrush(FillShown))
 			using (Pen pen = EdgePen())
-			using (StringFormat sf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+			using (StringFormat sf = new StringFormat())
 			{
+				sf.Alignment = StringAlignment.Center;
+				sf.LineAlignment = StringAlignment.Center;
 				g.FillRectangle(brush, r);
 				g.DrawRectangle(pen, r);
 				g.DrawString(Text, SystemFonts.DefaultFont, Brushes.Black, r, sf);
@@ -182,9 +196,15 @@ namespace VisualGraph
 	/// <summary>GraphType 6: a button face with its text.</summary>
 	public class DrawButton : BaseDrawQuardShape
 	{
+		private string text="按钮";
+
 		public DrawButton() { GraphType = 6; }
 
-		public string Text { get; set; } = "按钮";
+		public string Text
+		{
+			set{text=value;}
+			get{return text;}
+		}
 
 		public override void Draw(Graphics g)
 		{
@@ -195,8 +215,10 @@ namespace VisualGraph
 			}
 			ControlPaint.DrawButton(g, r, ButtonState.Normal);
 			using (Pen pen = EdgePen())
-			using (StringFormat sf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+			using (StringFormat sf = new StringFormat())
 			{
+				sf.Alignment = StringAlignment.Center;
+				sf.LineAlignment = StringAlignment.Center;
 				g.DrawRectangle(pen, r);
 				g.DrawString(Text, SystemFonts.DefaultFont, SystemBrushes.ControlText, r, sf);
 			}
@@ -206,10 +228,16 @@ namespace VisualGraph
 	/// <summary>GraphType 7: a picture stretched over its rectangle, or an empty frame.</summary>
 	public class DrawPic : BaseDrawQuardShape
 	{
+		private Image picture;
+
 		public DrawPic() { GraphType = 7; }
 
 		[XmlIgnore]
-		public Image Picture { get; set; }
+		public Image Picture
+		{
+			set{picture=value;}
+			get{return picture;}
+		}
 
 		/// <summary>The picture as base64 PNG, null when there is none.</summary>
 		[Browsable(false)]

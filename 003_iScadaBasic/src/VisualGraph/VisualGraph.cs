@@ -68,8 +68,9 @@ namespace VisualGraph
 					o.Draw(g);
 				}
 			}
-			using (Pen mark = new Pen(Color.Blue) { DashStyle = DashStyle.Dash })
+			using (Pen mark = new Pen(Color.Blue))
 			{
+				mark.DashStyle = DashStyle.Dash;
 				foreach (BaseDrawObject o in document.SelectedDrawObjectList)
 				{
 					Rectangle r = o.GetBounds();
