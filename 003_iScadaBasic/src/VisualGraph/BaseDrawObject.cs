@@ -267,5 +267,24 @@ namespace VisualGraph
 	{
 		public void SetEdgeColor(Color color) { shownEdge = color; }
 		public void SetFillColor(Color color) { shownFill = color; }
+
+		/// <summary>Fills r (the ellipse in r when ellipse is true) with the shown fill colour and frames it with the edge pen.</summary>
+		protected void FillAndFrame(Graphics g, Rectangle r, bool ellipse)
+		{
+			using (Brush brush = new SolidBrush(FillShown))
+			using (Pen pen = EdgePen())
+			{
+				if (ellipse)
+				{
+					g.FillEllipse(brush, r);
+					g.DrawEllipse(pen, r);
+				}
+				else
+				{
+					g.FillRectangle(brush, r);
+					g.DrawRectangle(pen, r);
+				}
+			}
+		}
 	}
 }

@@ -137,13 +137,7 @@ namespace VisualGraph
 
 		public override void Draw(Graphics g)
 		{
-			Rectangle r = GetBounds();
-			using (Brush brush = new SolidBrush(FillShown))
-			using (Pen pen = EdgePen())
-			{
-				g.FillEllipse(brush, r);
-				g.DrawEllipse(pen, r);
-			}
+			FillAndFrame(g, GetBounds(), true);
 		}
 	}
 
@@ -154,13 +148,7 @@ namespace VisualGraph
 
 		public override void Draw(Graphics g)
 		{
-			Rectangle r = GetBounds();
-			using (Brush brush = new SolidBrush(FillShown))
-			using (Pen pen = EdgePen())
-			{
-				g.FillRectangle(brush, r);
-				g.DrawRectangle(pen, r);
-			}
+			FillAndFrame(g, GetBounds(), false);
 		}
 	}
 
@@ -180,14 +168,11 @@ namespace VisualGraph
 		public override void Draw(Graphics g)
 		{
 			Rectangle r = GetBounds();
-			using (Brush brush = new SolidBrush(FillShown))
-			using (Pen pen = EdgePen())
+			FillAndFrame(g, r, false);
 			using (StringFormat sf = new StringFormat())
 			{
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;
-				g.FillRectangle(brush, r);
-				g.DrawRectangle(pen, r);
 				g.DrawString(Text, SystemFonts.DefaultFont, Brushes.Black, r, sf);
 			}
 		}
@@ -297,28 +282,26 @@ namespace VisualGraph
 		public override void Draw(Graphics g)
 		{
 			Rectangle r = GetBounds();
-			using (Brush brush = new SolidBrush(FillShown))
-			using (Pen pen = EdgePen())
+			FillAndFrame(g, r, false);
+			lock (samples)
 			{
-				g.FillRectangle(brush, r);
-				g.DrawRectangle(pen, r);
-				lock (samples)
+				if (samples.Count < 2)
 				{
-					if (samples.Count < 2)
-					{
-						return;
-					}
-					float min = float.MaxValue, max = float.MinValue;
-					foreach (float v in samples)
-					{
-						min = Math.Min(min, v); max = Math.Max(max, v);
-					}
-					PointF[] pts = new PointF[samples.Count];
-					for (int i = 0; i < pts.Length; i++)
-					{
-						float f = max > min ? (samples[i] - min) / (max - min) : 0.5f;
-						pts[i] = new PointF(r.Left + (float)i * r.Width / (pts.Length - 1), r.Bottom - f * r.Height);
-					}
+					return;
+				}
+				float min = float.MaxValue, max = float.MinValue;
+				foreach (float v in samples)
+				{
+					min = Math.Min(min, v); max = Math.Max(max, v);
+				}
+				PointF[] pts = new PointF[samples.Count];
+				for (int i = 0; i < pts.Length; i++)
+				{
+					float f = max > min ? (samples[i] - min) / (max - min) : 0.5f;
+					pts[i] = new PointF(r.Left + (float)i * r.Width / (pts.Length - 1), r.Bottom - f * r.Height);
+				}
+				using (Pen pen = EdgePen())
+				{
 					g.DrawLines(pen, pts);
 				}
 			}
