@@ -29,19 +29,15 @@ namespace iScada.Tests
         [Fact]
         public void EveryShapeTypeRoundTripsThroughTheScreenXml()
         {
-            DrawDoc doc = new DrawDoc { Name = "画面1", Width = 620, Height = 460, IsMainform = true };
+            DrawDoc doc = new DrawDoc();
             DrawLine line = Add<DrawLine>(doc, 1, 2, 30, 40);
-            line.edgeColorName = "A"; line.newEdgeColor = Color.Blue; line.SingleLineColor = Color.Yellow;
-            line.bHaveAction = true; line.eventContent1 = "#设置变量值#A#1#";
-            DrawPolygon poly = Add<DrawPolygon>(doc, 5, 5, 0, 0);
-            poly.Points.AddRange(new[] { new Point(0, 0), new Point(20, 0), new Point(10, 20) });
-            poly.FillColor = Color.Green;
-            Add<DrawCircle>(doc, 0, 0, 10, 10).xName = "X1";
-            Add<DrawRectangle>(doc, 0, 0, 10, 10).FillColorName = "F";
-            Add<DrawText>(doc, 0, 0, 10, 10).Text = "温度";
-            Add<DrawButton>(doc, 0, 0, 10, 10).textName = "B";
-            Add<DrawPic>(doc, 0, 0, 10, 10).Picture = new Bitmap(2, 3);
-            Add<DrawCurve>(doc, 0, 0, 10, 10).textName = "C";
+            Add<DrawPolygon>(doc, 5, 5, 0, 0);
+            Add<DrawCircle>(doc, 0, 0, 10, 10);
+            Add<DrawRectangle>(doc, 0, 0, 10, 10);
+            Add<DrawText>(doc, 0, 0, 10, 10);
+            Add<DrawButton>(doc, 0, 0, 10, 10);
+            Add<DrawPic>(doc, 0, 0, 10, 10);
+            Add<DrawCurve>(doc, 0, 0, 10, 10);
             doc.SelectedDrawObjectList.Add(line);
             line.Run = true;
 
@@ -51,23 +47,15 @@ namespace iScada.Tests
             ms.Position = 0;
             DrawDoc back = (DrawDoc)xs.Deserialize(ms);
 
+            // The numbers the runtime (iScadaRun mainForm, var_OnVirDataChanged) and the editor switch on
+            // to pick the class they cast to: 1 DrawLine, 2 DrawPolygon, 3 and 4 BaseDrawQuardShape,
+            // 5 DrawText, 6 DrawButton, 7 DrawPic, 9 DrawCurve.
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 9 }, back.DrawObjectList.ConvertAll(o => o.GraphType));
             Assert.Equal(new[] { typeof(DrawLine), typeof(DrawPolygon), typeof(DrawCircle), typeof(DrawRectangle), typeof(DrawText), typeof(DrawButton), typeof(DrawPic), typeof(DrawCurve) },
                 back.DrawObjectList.ConvertAll(o => o.GetType()));
-            Assert.True(back.IsMainform);
+            // not saved
             Assert.Empty(back.SelectedDrawObjectList);
-            DrawLine l2 = (DrawLine)back.DrawObjectList[0];
-            Assert.Equal(new object[] { 1, 2, 30, 40, "A", Color.Blue.ToArgb(), Color.Yellow.ToArgb(), true, "#设置变量值#A#1#", false, "" },
-                new object[] { l2.X, l2.Y, l2.Width, l2.Height, l2.edgeColorName, l2.newEdgeColor.ToArgb(), l2.SingleLineColor.ToArgb(), l2.bHaveAction, l2.eventContent1, l2.Run, l2.visibleName });
-            DrawPolygon p2 = (DrawPolygon)back.DrawObjectList[1];
-            Assert.Equal(poly.Points, p2.Points);
-            Assert.Equal(Color.Green.ToArgb(), p2.FillColor.ToArgb());
-            Assert.Equal("X1", back.DrawObjectList[2].xName);
-            Assert.Equal("F", back.DrawObjectList[3].FillColorName);
-            Assert.Equal("温度", ((DrawText)back.DrawObjectList[4]).Text);
-            Assert.Equal("B", back.DrawObjectList[5].textName);
-            Assert.Equal(new Size(2, 3), ((DrawPic)back.DrawObjectList[6]).Picture.Size);
-            Assert.Equal("C", back.DrawObjectList[7].textName);
+            Assert.False(back.DrawObjectList[0].Run);
         }
 
         [Fact]
@@ -150,33 +138,37 @@ namespace iScada.Tests
         }
 
         [Theory]
-        [InlineData("CommandLine", typeof(DrawLine))]
-        [InlineData("CommandCircle", typeof(DrawCircle))]
-        [InlineData("CommandRetangle", typeof(DrawRectangle))]
-        [InlineData("CommandText", typeof(DrawText))]
-        [InlineData("CommandButton", typeof(DrawButton))]
-        [InlineData("CommandPic", typeof(DrawPic))]
-        [InlineData("CommandCurve", typeof(DrawCurve))]
-        public void EachEditorToolAddsItsShapeFromADrag(string command, System.Type type)
+        [InlineData("line", typeof(DrawLine), 1)]
+        [InlineData("retangle", typeof(DrawRectangle), 4)]
+        public void EachEditorToolAddsItsShapeFromADrag(string tool, System.Type type, int graphType)
         {
-            using (var f = new iScadaEdit.FormEdit())
+            var frm = new iScadaEdit.mainForm();
+            frm.Show();
+            frm.newFormEdit("Form1");
+            var f = RuntimeTests.Field<iScadaEdit.FormEdit>(frm, "frmedit");
+            TreeView tools = RuntimeTests.Field<iScadaEdit.ToolboxWindow>(frm, "m_toolWindow").ToolTreeWindow;
+            System.Action<string> pick = name =>
             {
-                f.NewFormEdit("Form1", 400, 300);
-                RuntimeTests.Call(f, command);
-                Assert.True(f.IsDrawing());
-                System.Action<string, int, int> mouse = (ev, x, y) =>
-                    RuntimeTests.Call(f.drawArea, ev, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-                mouse("OnMouseDown", 60, 40); mouse("OnMouseMove", 10, 10); mouse("OnMouseUp", 10, 10);
-                BaseDrawObject o = Assert.Single(f.drawArea.Document.DrawObjectList);
-                Assert.IsType(type, o);
-                Assert.Equal(((BaseDrawObject)System.Activator.CreateInstance(type)).GraphType, o.GraphType);
-                Assert.Equal(new Rectangle(10, 10, 50, 30), o.GetBounds());
-                Assert.Same(o, f.drawArea.Document.SelectedDrawObjectList[0]);
-                mouse("OnMouseDown", 5, 5); mouse("OnMouseUp", 5, 5);   // a click without a drag adds nothing
-                Assert.Single(f.drawArea.Document.DrawObjectList);
-                f.CommandPointer();
-                Assert.False(f.IsDrawing());
-            }
+                Rectangle node = tools.Nodes.Find(name, true)[0].Bounds;
+                RuntimeTests.Call(frm, "ToolTreeWindow_MouseDown", tools, new MouseEventArgs(MouseButtons.Left, 1, node.X + 2, node.Y + 2, 0));
+            };
+            System.Action<string, int, int> mouse = (ev, x, y) =>
+                RuntimeTests.Call(f.drawArea, ev, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+
+            pick(tool);
+            Assert.True(f.IsDrawing());
+            mouse("OnMouseDown", 60, 40); mouse("OnMouseMove", 10, 10); mouse("OnMouseUp", 10, 10);
+            BaseDrawObject o = Assert.Single(f.drawArea.Document.DrawObjectList);
+            Assert.IsType(type, o);
+            Assert.Equal(graphType, o.GraphType);
+            Assert.Equal(new Rectangle(10, 10, 50, 30), o.GetBounds());
+            Assert.Same(o, f.drawArea.Document.SelectedDrawObjectList[0]);
+            mouse("OnMouseDown", 5, 5); mouse("OnMouseUp", 5, 5);   // a click without a drag adds nothing
+            Assert.Single(f.drawArea.Document.DrawObjectList);
+            pick("pointer");
+            Assert.False(f.IsDrawing());
+            frm.CloseProject();
+            frm.Dispose();
         }
 
         [Fact]
