@@ -260,6 +260,20 @@ namespace DockTheme
             public Pane(IDockContent content, DockPane previous, DockAlignment alignment, double proportion, bool show)
                 : base(content, previous, alignment, proportion, show) { }
             public Pane(IDockContent content, Rectangle bounds, bool show) : base(content, bounds, show) { }
+
+            /// <summary>When the content the pane shows closes, the one shown in its place is activated,
+            /// as DockPanelSuite does on Windows.</summary>
+            public override IDockContent ActiveContent
+            {
+                get { return base.ActiveContent; }
+                set
+                {
+                    IDockContent closed = base.ActiveContent;
+                    base.ActiveContent = value;
+                    if (closed != null && !Contents.Contains(closed))
+                        PlainTheme.Activate(value);
+                }
+            }
         }
 
         class Float : FloatWindow

@@ -86,10 +86,11 @@ namespace PropertyGridEx
 
             public object CustomProperty { get { return property; } }
 
-            /// <summary>Mono's PropertyGrid drops an item named as its category: a trailing space keeps them apart.</summary>
+            /// <summary>Mono's PropertyGrid files an item under the item named as its category, or drops an item
+            /// named as its own: a trailing space keeps category names apart from item names.</summary>
             static string CategoryOf(CustomProperty p)
             {
-                return p.Category == p.Name ? p.Category + " " : p.Category;
+                return p.Category + " ";
             }
 
             public override Type ComponentType { get { return typeof(CustomPropertyCollection); } }
