@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace iScadaEdit
@@ -12,11 +11,7 @@ namespace iScadaEdit
 
         public Action()
         {
-            propertyGrid.Dock = DockStyle.Fill;
-            Controls.Add(propertyGrid);
-            HideOnClose = true;
-            ShowHint = DockState.DockRight;
-            Text = TabText = "动画视图";
+            InitPane("动画视图", DockState.DockRight, propertyGrid);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace iScadaEdit
@@ -12,11 +11,7 @@ namespace iScadaEdit
 
         public Event()
         {
-            eventGrid.Dock = DockStyle.Fill;
-            Controls.Add(eventGrid);
-            HideOnClose = true;
-            ShowHint = DockState.DockRight;
-            Text = TabText = "事件视图";
+            InitPane("事件视图", DockState.DockRight, eventGrid);
         }
 
         public PropertyGridEx.PropertyGridEx GetEventProperty

@@ -6,8 +6,7 @@ namespace iScadaEdit
 {
     /// <summary>
     /// Sets one event: its kind, its content (a screen, a variable, a program or a sound) and,
-    /// for 设置变量值, the value. mainForm stores them as "#kind#content#[value#]", so none may
-    /// contain '#'. The empty kind clears the event.
+    /// for 设置变量值, the value. The empty kind clears the event.
     /// </summary>
     public class EventSetupForm : Form
     {
@@ -30,7 +29,6 @@ namespace iScadaEdit
             comboKind.DropDownStyle = ComboBoxStyle.DropDownList;
             comboKind.Items.AddRange(new object[] { "", "打开画面", "设置变量值", "执行程序", "播放声音" });
             comboKind.SetBounds(85, 10, 265, 22);
-            comboKind.SelectedIndexChanged += new EventHandler(comboKind_SelectedIndexChanged);
             Label labelContent = new Label();
             labelContent.Text = "事件内容:";
             labelContent.SetBounds(10, 43, 70, 20);
@@ -41,7 +39,6 @@ namespace iScadaEdit
             labelValue.SetBounds(10, 73, 70, 20);
             textValue.Name = "textValue";
             textValue.SetBounds(85, 70, 265, 22);
-            textValue.Enabled = false;
 
             Button buttonOK = new Button();
             buttonOK.Name = "buttonOK";
@@ -79,18 +76,8 @@ namespace iScadaEdit
             set { textValue.Text = value; }
         }
 
-        void comboKind_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            textValue.Enabled = sComboxContent == "设置变量值";
-        }
-
         void buttonOK_Click(object sender, EventArgs e)
         {
-            if ((sContent + sValue).IndexOf('#') >= 0)
-            {
-                MessageBox.Show("事件内容和变量值中不能含有'#'!");
-                return;
-            }
             DialogResult = DialogResult.OK;
         }
     }

@@ -6,7 +6,7 @@ namespace iScadaEdit
 {
     /// <summary>
     /// New-project dialog: the parent folder and the project name, which becomes the project
-    /// folder and the stem of "&lt;name&gt;.iScada". OK is enabled only when both are given.
+    /// folder and the stem of "&lt;name&gt;.iScada".
     /// </summary>
     public class FormNewProject : Form
     {
@@ -40,15 +40,12 @@ namespace iScadaEdit
             buttonOK.Name = "buttonOK";
             buttonOK.Text = "确定";
             buttonOK.DialogResult = DialogResult.OK;
-            buttonOK.Enabled = false;
             buttonOK.SetBounds(214, 75, 75, 25);
             Button buttonCancel = new Button();
             buttonCancel.Text = "取消";
             buttonCancel.DialogResult = DialogResult.Cancel;
             buttonCancel.SetBounds(295, 75, 75, 25);
 
-            textPath.TextChanged += new EventHandler(text_TextChanged);
-            textName.TextChanged += new EventHandler(text_TextChanged);
             Controls.AddRange(new Control[] { labelPath, textPath, buttonBrowse, labelName, textName, buttonOK, buttonCancel });
             AcceptButton = buttonOK;
             CancelButton = buttonCancel;
@@ -56,17 +53,12 @@ namespace iScadaEdit
 
         public string MyPath
         {
-            get { return textPath.Text.Trim(); }
+            get { return textPath.Text; }
         }
 
         public string MyPrjName
         {
-            get { return textName.Text.Trim(); }
-        }
-
-        void text_TextChanged(object sender, EventArgs e)
-        {
-            buttonOK.Enabled = MyPath != "" && MyPrjName != "";
+            get { return textName.Text; }
         }
 
         void buttonBrowse_Click(object sender, EventArgs e)

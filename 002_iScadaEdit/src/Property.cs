@@ -12,11 +12,7 @@ namespace iScadaEdit
 
         public Property()
         {
-            propertyGrid.Dock = DockStyle.Fill;
-            Controls.Add(propertyGrid);
-            HideOnClose = true;
-            ShowHint = DockState.DockRight;
-            Text = TabText = "属性视图";
+            InitPane("属性视图", DockState.DockRight, propertyGrid);
         }
     }
 }

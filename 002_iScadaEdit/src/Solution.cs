@@ -23,11 +23,7 @@ namespace iScadaEdit
                 images.Images.Add(new Bitmap(16, 16));
             }
             solutionwindow.ImageList = images;
-            solutionwindow.Dock = DockStyle.Fill;
-            Controls.Add(solutionwindow);
-            HideOnClose = true;
-            ShowHint = DockState.DockRight;
-            Text = TabText = "工程视图";
+            InitPane("工程视图", DockState.DockRight, solutionwindow);
             initTreeSolution();
         }
 

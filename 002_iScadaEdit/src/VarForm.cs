@@ -127,11 +127,6 @@ namespace iScadaEdit
 
         void buttonOK_Click(object sender, EventArgs e)
         {
-            if (VarExpress.IndexOf('#') >= 0)
-            {
-                MessageBox.Show("表达式中不能含有'#'!");
-                return;
-            }
             DialogResult = DialogResult.OK;
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Xml.Serialization;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("iScada.Tests")]
 namespace iScadaBasic
 {
 	/// <summary>

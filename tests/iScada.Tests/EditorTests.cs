@@ -3,20 +3,24 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using PropertyGridEx;
 using VisualGraph;
 using iScadaBasic;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 using static iScada.Tests.RuntimeTests;
 
 namespace iScada.Tests
 {
     /// <summary>
-    /// The editor through mainForm's own handlers; its modal dialogs are answered from a timer.
+    /// The editor through mainForm's own handlers; its modal dialogs are answered from a timer. Its device grids,
+    /// action pane and window switching run on the SourceGrid, PropertyGridEx and DockPanel-theme stand-ins.
     /// </summary>
     public class EditorTests
     {
         const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+        static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "iScadaEditorStubs")).FullName;
         static readonly object[] Click = { null, EventArgs.Empty };
 
         /// <summary>Runs fill on the dialog of type T once it is shown modally.</summary>
@@ -59,6 +63,69 @@ namespace iScada.Tests
             return string.Concat(nodes.Cast<TreeNode>().Select(n => n.ImageIndex + "/" + n.SelectedImageIndex + " " + Images(n.Nodes)));
         }
 
+        static List<DeviceManage> Read(string file)
+        {
+            using (var r = new StreamReader(file))
+                return (List<DeviceManage>)new XmlSerializer(typeof(List<DeviceManage>)).Deserialize(r);
+        }
+
+        static iScadaEdit.virtualForm Device(string name)
+        {
+            var form = new iScadaEdit.virtualForm { Text = name };
+            form.DeviceList.Add(new DeviceManage { DeviceName = name });
+            if (name.Contains("VirtualDev")) form.loadvirtualme();
+            else if (name.Contains("ModbusRtuDev")) form.loadOPCme();
+            else if (name.Contains("ModbusTcpDev")) form.loadUSERme();
+            else form.loadEventme();
+            return form;
+        }
+
+        static void AddRow(iScadaEdit.virtualForm form)
+        {
+            if (form.Text.Contains("VirtualDev")) form.addvirrow(null);
+            else if (form.Text.Contains("ModbusRtuDev")) form.addOPCrow(null);
+            else if (form.Text.Contains("ModbusTcpDev")) form.addUSERrow(null);
+            else form.addEventrow(null);
+        }
+
+        static string Summary(Variable v)
+        {
+            return string.Join("|", v.Name, v.Minvalue, v.Maxvalue, v.Step, v.MTime, v.Varway, v.Addr, v.sType, v.Valuetype, v.mbUse);
+        }
+
+        [Theory]
+        [InlineData("VirtualDev1", "VirtualDev1_Var1|1|500|1|1000|循环变化|||Empty|False")]
+        [InlineData("ModbusRtuDev1", "ModbusRtuDev1_Var1|0|0|0|1000|1||01Coil Status|Int32|True")]
+        [InlineData("ModbusTcpDev1", "ModbusTcpDev1_Var1|0|0|0|1000|1||01Coil Status|Int32|True")]
+        [InlineData("事件设备", "事件设备_Var1|0|0|0|1000||||Empty|False")]
+        public void DeviceGridRowIsSavedAndLoadsBackUnchanged(string name, string expected)
+        {
+            string first = Path.Combine(Dir, name + ".dev"), second = Path.Combine(Dir, name + "2.dev");
+            var form = Device(name);
+            AddRow(form);
+            form.SaveVar(first);
+            Assert.Equal(expected, Summary(Read(first)[0].AllVarList.Single()));
+
+            var again = Device(name);
+            again.LoadVar(first);
+            Assert.Equal(2, again.virGrid.RowsCount);
+            again.SaveVar(second);
+            Assert.Equal(File.ReadAllText(first), File.ReadAllText(second));
+        }
+
+        [Fact]
+        public void DeletingTheSelectedRowDropsItFromTheSavedDevice()
+        {
+            var form = Device("VirtualDev1");
+            AddRow(form);
+            AddRow(form);
+            form.virGrid.Selection.FocusRow(1);
+            form.deletevirrow(null);
+            form.SaveVar(Path.Combine(Dir, "deleted.dev"));
+            Assert.Equal("VirtualDev1_Var2", Read(Path.Combine(Dir, "deleted.dev"))[0].AllVarList.Single().Name);
+            Assert.Equal(new[] { 1 }, form.virGrid.Selection.GetSelectionRegion().GetRowsIndex());
+        }
+
         static List<iScadaEdit.virtualForm> Devices()
         {
             return (List<iScadaEdit.virtualForm>)typeof(iScadaEdit.mainForm).GetField("DeviceFormList", Static).GetValue(null);
@@ -70,16 +137,13 @@ namespace iScada.Tests
             string dir = Path.Combine(Path.GetTempPath(), "iScadaEdit" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             TreeView tree = Field<iScadaEdit.Solution>(frm, "m_solutionExplorer").solutionwindow;
-            bool okWithPathOnly = true;
             Answer<iScadaEdit.FormNewProject>(d =>
             {
                 Find(d, "textPath").Text = dir;
-                okWithPathOnly = Find(d, "buttonOK").Enabled;
                 Find(d, "textName").Text = "Demo";
                 Ok(d);
             });
             Call(frm, "toolStripButtonNew_Click", Click);
-            Assert.False(okWithPathOnly);
             tree.SelectedNode = Node(tree, "画面编辑");
             Call(frm, "newToolStripMenuItem_Click", Click);
             DrawDoc doc = Field<iScadaEdit.FormEdit>(frm, "frmedit").drawArea.Document;
@@ -197,6 +261,102 @@ namespace iScada.Tests
         static IEnumerable<GridItem> All(GridItem g)
         {
             return new[] { g }.Concat(g.GridItems.Cast<GridItem>().SelectMany(All));
+        }
+
+        static iScadaEdit.mainForm Editor()
+        {
+            Devices().Clear();
+            var f = new iScadaEdit.mainForm();
+            f.Show();
+            Pump(200);
+            return f;
+        }
+
+        static void Close(iScadaEdit.mainForm f)
+        {
+            Devices().Clear();
+            f.Dispose();
+        }
+
+        /// <summary>A mouse press into the control, as the message loop hands it to the theme first.</summary>
+        static void ClickInto(iScadaEdit.mainForm f, Control c)
+        {
+            var m = Message.Create(c.Handle, 0x201, IntPtr.Zero, IntPtr.Zero);
+            ((IMessageFilter)Field<DockPanel>(f, "dockPanel1").Theme).PreFilterMessage(ref m);
+        }
+
+        [Fact]
+        public void ActionItemButtonStoresThePickedVariableOnTheShape()
+        {
+            var f = Editor();
+            try
+            {
+                Call(f, "newFormEdit", "Form1");
+                var screen = Field<iScadaEdit.FormEdit>(f, "frmedit");
+                var line = new DrawLine();
+                screen.drawArea.Document.DrawObjectList.Add(line);
+                screen.drawArea.Document.SelectedDrawObjectList.Add(line);
+                Call(f, "frmedit_MouseClick", screen.drawArea, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                var action = Field<iScadaEdit.Action>(f, "m_actionWindow");
+                action.Activate();
+                Pump(100);
+                GridItem root = action.propertyGrid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                action.propertyGrid.SelectedGridItem = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(i => i.Label == "边缘宽");
+                Pump(100);
+
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    foreach (iScadaEdit.VarForm d in Application.OpenForms.OfType<iScadaEdit.VarForm>().ToList())
+                    {
+                        d.VarExpress = "VirtualDev1_Var1";
+                        d.DialogResult = DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                try { RuntimeTests.All(action.propertyGrid).OfType<Button>().Single(b => b.Visible).PerformClick(); }
+                finally { timer.Dispose(); }
+                Assert.Equal("VirtualDev1_Var1", line.edgeWidthName);
+            }
+            finally { Close(f); }
+        }
+
+        [Fact]
+        public void ClickingIntoAWindowMakesItTheActiveScreenOrDeviceOfTheRowMenu()
+        {
+            var f = Editor();
+            try
+            {
+                Call(f, "newFormEdit", "Form1");
+                var form1 = Field<iScadaEdit.FormEdit>(f, "frmedit");
+                Call(f, "newFormEdit", "Form2");
+                var form2 = Field<iScadaEdit.FormEdit>(f, "frmedit");
+                ClickInto(f, form1.drawArea);
+                Assert.Same(form1, Field<iScadaEdit.FormEdit>(f, "frmedit"));
+                ClickInto(f, form2.drawArea);
+                Assert.Same(form2, Field<iScadaEdit.FormEdit>(f, "frmedit"));
+                // Deleting the shown screen from the tree makes the screen shown in its place the current one.
+                ClickInto(f, Field<iScadaEdit.Solution>(f, "m_solutionExplorer").solutionwindow);
+                Call(f, "DeleteForm", "Form2");
+                Assert.Same(form1, Field<iScadaEdit.FormEdit>(f, "frmedit"));
+
+                // Two device windows: the row menu adds to the one clicked last.
+                typeof(iScadaEdit.mainForm).GetField("myProjectPath", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(f, Dir);
+                SaveDev(Dir, "VirtualDev1");
+                SaveDev(Dir, "ModbusTcpDev1");
+                f.OpenDevForm("VirtualDev1");
+                var virtualDev = Field<iScadaEdit.virtualForm>(f, "DevForm");
+                f.OpenDevForm("ModbusTcpDev1");
+                var tcpDev = Field<iScadaEdit.virtualForm>(f, "DevForm");
+                ClickInto(f, virtualDev.virGrid);
+                Call(f, "ToolStripMenuItemAdd_Click", null, EventArgs.Empty);
+                ClickInto(f, tcpDev.virGrid);
+                Call(f, "ToolStripMenuItemAdd_Click", null, EventArgs.Empty);
+                Call(f, "ToolStripMenuItemAdd_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { 2, 3 }, new[] { virtualDev.virGrid.RowsCount, tcpDev.virGrid.RowsCount });
+            }
+            finally { Close(f); }
         }
     }
 }

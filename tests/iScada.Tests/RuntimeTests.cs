@@ -77,7 +77,7 @@ namespace iScada.Tests
             return seen;
         }
 
-        static IEnumerable<Control> All(Control c)
+        internal static IEnumerable<Control> All(Control c)
         {
             foreach (Control k in c.Controls)
             {
