@@ -191,8 +191,7 @@ namespace iScada.Tests
             var runDevices = (List<iScadaRun.virtualForm>)typeof(iScadaRun.mainForm).GetField("DeviceFormList", Static).GetValue(null);
             Assert.Equal("VirtualDev1_Var1", runDevices[0].DeviceList[0].AllVarList.Single().Name);
             Assert.Equal("Form1", Field<List<iScadaRun.FormEdit>>(run, "editFormList").Single().Text);
-            runDevices.Clear();
-            run.Dispose();
+            RuntimeTests.Close(run);
         }
 
         [Fact]

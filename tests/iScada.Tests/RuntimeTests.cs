@@ -145,7 +145,7 @@ namespace iScada.Tests
             return forms.SelectMany(d => d.DeviceList).SelectMany(d => d.AllVarList).Last(v => v.Name == name);
         }
 
-        static void Close(iScadaRun.mainForm f)
+        internal static void Close(iScadaRun.mainForm f)
         {
             foreach (Form s in Field<IList<iScadaRun.FormEdit>>(f, "editFormList")) s.Dispose();
             ((System.Collections.IList)typeof(iScadaRun.mainForm).GetField("DeviceFormList", Any).GetValue(null)).Clear();
