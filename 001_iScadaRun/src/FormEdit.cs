@@ -61,11 +61,12 @@ namespace iScadaRun
             // objects already cleared.
             visualGraph1.Document.DrawObjectList.Clear();
 
-            FileStream fs = new FileStream(spath, FileMode.Open);
-            //read document from xml file
-            XmlSerializer serializer = new XmlSerializer(typeof(DrawDoc));
-            visualGraph1.Document = (DrawDoc)serializer.Deserialize(fs);
-            fs.Close();
+            using (FileStream fs = new FileStream(spath, FileMode.Open))
+            {
+                //read document from xml file
+                XmlSerializer serializer = new XmlSerializer(typeof(DrawDoc));
+                visualGraph1.Document = (DrawDoc)serializer.Deserialize(fs);
+            }
             
 
             // Set after loading so the caller's name overrides any name stored in the file.

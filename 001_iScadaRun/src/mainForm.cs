@@ -100,17 +100,16 @@ namespace iScadaRun
 
         #region 打开工程文件
         /// <summary>
-        /// Clears and rebuilds the tree, so opening a second project adds its screens and devices
-        /// to the existing lists rather than replacing them.
+        /// Clears and rebuilds the tree; OpenSolution has dropped an earlier project's screens
+        /// and devices before.
         /// </summary>
         private void openTreeSolution(string path)
         {
             treeExplore.Nodes.Clear();
             XmlDocument XMLdoc = new XmlDocument();
             XMLdoc.Load(path);
-            // Only the document's first child is read as the root. A file beginning with an XML
-            // declaration would have that declaration as ChildNodes[0].
-            foreach (XmlNode childNode in XMLdoc.ChildNodes[0].ChildNodes)
+            // The root element is read, so a file may begin with an XML declaration.
+            foreach (XmlNode childNode in XMLdoc.DocumentElement.ChildNodes)
             {
                 TreeNode tvNode = treeExplore.Nodes.Add(childNode.Name);
                 //Add all childs
@@ -283,10 +282,10 @@ namespace iScadaRun
                     }
                     break;
                 case "设置变量值":
-                    // The worker thread reads sEventType, sEventContent and sEventValue when it
-                    // runs. It does not use values captured at this point, so another DealEvent
-                    // call before the thread reads them changes what it sees.
-                    Thread et = new Thread(new ThreadStart(Event_Thread));
+                    // The worker thread gets this event's parts as they are now, so another
+                    // DealEvent call before it runs does not change what it writes.
+                    string type = sEventType, content = sEventContent, value = sEventValue;
+                    Thread et = new Thread(delegate() { Event_Thread(type, content, value); });
                     et.Start();
                     break;
                 default:
@@ -300,7 +299,7 @@ namespace iScadaRun
         /// <summary>
         /// Runs on its own thread. Only the "设置变量值" case does any work.
         /// </summary>
-        private void Event_Thread()
+        private void Event_Thread(string sEventType, string sEventContent, string sEventValue)
         {
             switch (sEventType)
             {
@@ -659,16 +658,16 @@ namespace iScadaRun
                                                 bool flag4 = rtuDLL.myRtu.SendFc4(Convert.ToByte(var.Varway), Convert.ToUInt16(var.Addr), 4, ref svalue4);
                                                 if (flag4)
                                                 {
-                                                    //组合四个寄存器，第一个为最高位
-                                                    long temp = svalue4[0];
+                                                    //组合四个寄存器，最后一个为最高位
+                                                    long temp = svalue4[3];
                                                     temp <<= 48;
-                                                    long temp2 = svalue4[1];
+                                                    long temp2 = svalue4[2];
                                                     temp2 <<= 32;
                                                     temp += temp2;
-                                                    long temp1 = svalue4[2];
+                                                    long temp1 = svalue4[1];
                                                     temp1 <<= 16;
                                                     temp += temp1;
-                                                    temp += svalue4[3];
+                                                    temp += svalue4[0];
                                                     var.Value = BitConverter.ToDouble(BitConverter.GetBytes(temp), 0);
                                                 }
                                                 else
@@ -968,6 +967,22 @@ namespace iScadaRun
                     // The full name is just the project directory, and screens are opened from
                     // "<dir>\<screen name>".
                     myProjectFullName = myProjectPath; 
+                    // A project opened before this one stops, and its screens and devices go.
+                    OnVirDeviceDataChange(false);
+                    foreach (System.Windows.Forms.Timer timer in new System.Windows.Forms.Timer[] { virTimer, TcpTimer, RtuTimer })
+                    {
+                        if (timer != null)
+                        {
+                            timer.Dispose();
+                        }
+                    }
+                    CloseDriver();
+                    foreach (FormEdit frm in editFormList)
+                    {
+                        frm.Dispose();
+                    }
+                    editFormList.Clear();
+                    DeviceFormList.Clear();
                     openTreeSolution(fullname);          //打开工程文件
 
                     //查找主启动画面
@@ -1292,6 +1307,15 @@ namespace iScadaRun
                     break;
                 default:
                     break;
+            }
+            // A failed read leaves the variable at 0, as a failed RTU read does, and the error
+            // shows in the title bar.
+            id.Value = 0;
+            var_OnVirDataChanged(id);
+            var_OnVirEventDataChange(id);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new MethodInvoker(delegate { Text = exc; }));
             }
         }
         #endregion

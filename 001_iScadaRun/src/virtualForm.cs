@@ -45,13 +45,14 @@ namespace iScadaRun
         {
             try
             {
-                FileStream fs = new FileStream(pathname, FileMode.Open);
-                XmlSerializer serializer = new XmlSerializer(typeof(List<DeviceManage>));
-                // Replaces the whole list rather than merging. If the file is missing or the XML
-                // does not match List<DeviceManage>, the previous list is kept and the error is
-                // shown, not thrown.
-                DeviceList = (List<DeviceManage>)serializer.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(pathname, FileMode.Open))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(List<DeviceManage>));
+                    // Replaces the whole list rather than merging. If the file is missing or the XML
+                    // does not match List<DeviceManage>, the previous list is kept and the error is
+                    // shown, not thrown.
+                    DeviceList = (List<DeviceManage>)serializer.Deserialize(fs);
+                }
             }
             catch (Exception ee)
             {

@@ -21,9 +21,9 @@ namespace iScada.Tests
     public class ModbusTests : IDisposable
     {
         // co1=1, di0=1; hr: Int32@0 = 0x00020001, Int16@2 = 0xFFFE, Single@3 = 1f, Double@5 = 2.5
-        // (last word highest); ir: Int32@0 = 3, Int16@2 = 7, Single@3 = 3f, Double@5 = 2.5 (first highest)
+        // (last word highest); ir: Int32@0 = 3, Int16@2 = 7, Single@3 = 3f, Double@5 = 2.5
         const string Table = "{\"co\":{\"0\":[0,1]},\"di\":{\"0\":[1,0]},"
-            + "\"hr\":{\"0\":[1,2,65534,0,16256,0,0,0,16388]},\"ir\":{\"0\":[3,0,7,0,16448,16388,0,0,0]}}";
+            + "\"hr\":{\"0\":[1,2,65534,0,16256,0,0,0,16388]},\"ir\":{\"0\":[3,0,7,0,16448,0,0,0,16388]}}";
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         readonly string dir = Path.Combine(Path.GetTempPath(), "mb" + Guid.NewGuid().ToString("N"));
         readonly List<Process> procs = new List<Process>();
@@ -58,9 +58,9 @@ namespace iScada.Tests
             List<byte> codes = ConnectTcp(port);
             Tick("TcpTimer_Tick");
             WaitUntil(() => codes.Count > 0);
-            // the exception reply comes last; Double is not decoded by the runtime's handler
+            // the exception reply comes last and reads as 0; Double is not decoded by the runtime's handler
             Assert.Equal(new List<byte> { 2 }, codes);
-            Assert.Equal(new object[] { (byte)1, (byte)1, 131073, (short)-2, 1f, 99, 3, (short)7, 3f, 99, 99 }, Values());
+            Assert.Equal(new object[] { (byte)1, (byte)1, 131073, (short)-2, 1f, 99, 3, (short)7, 3f, 99, 0 }, Values());
         }
 
         [Fact]
@@ -69,7 +69,7 @@ namespace iScada.Tests
             List<byte> codes = ConnectTcp(FreePort());
             Tick("TcpTimer_Tick");
             Assert.Equal(Enumerable.Repeat((byte)253, vars.Count), codes);
-            Assert.All(vars, v => Assert.Equal(99, v.Value));
+            Assert.All(vars, v => Assert.Equal(0, v.Value));
         }
 
         [Fact]

@@ -122,7 +122,7 @@ namespace iScada.Tests
             SaveDev(dir, "VirtualDev1", virtuals);
             SaveDev(dir, "事件设备", rules);
             File.WriteAllText(Path.Combine(dir, "Demo.iScada"),
-                "<Demo><画面编辑><Form1/><Form2/></画面编辑><设备驱动><虚拟驱动><VirtualDev1/></虚拟驱动></设备驱动>" +
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><Demo><画面编辑><Form1/><Form2/></画面编辑><设备驱动><虚拟驱动><VirtualDev1/></虚拟驱动></设备驱动>" +
                 "<事件设置><事件设备/></事件设置></Demo>");
             return Path.Combine(dir, "Demo.iScada");
         }
@@ -160,7 +160,8 @@ namespace iScada.Tests
             var rect = new DrawRectangle { Width = 20, Height = 20, bHaveAction = true, xName = "VirtualDev1_Var1", widthName = "VirtualDev1_Var1 * 2" };
             var text = new DrawText { X = 100, Width = 50, Height = 20, bHaveAction = true, textName = "VirtualDev1_Var1" };
             List<string> dialogs;
-            var f = Open(Project(true, new BaseDrawObject[] { rect, text }, new[] { Virtual("VirtualDev1_Var1", 10, 500, 50) }), out dialogs);
+            string file = Project(true, new BaseDrawObject[] { rect, text }, new[] { Virtual("VirtualDev1_Var1", 10, 500, 50) });
+            var f = Open(file, out dialogs);
             try
             {
                 var shown = Screen(f, "Form1");
@@ -174,6 +175,13 @@ namespace iScada.Tests
                 Assert.InRange(r.Width, 20, 1000);
                 Assert.NotEqual("文本", ((DrawText)doc.DrawObjectList[1]).Text);
                 Assert.Empty(dialogs);
+
+                // opened again, the project replaces itself: the first screens and timer are gone
+                var timer = Field<Timer>(f, "virTimer");
+                Assert.Empty(AnswerDialogs(file, () => Call(f, "menuItem1_Click", f, EventArgs.Empty)));
+                Assert.True(shown.IsDisposed);
+                Assert.False(timer.Enabled);
+                Assert.Equal(2, Field<IList<iScadaRun.FormEdit>>(f, "editFormList").Count);
             }
             finally { Close(f); }
         }
@@ -190,10 +198,11 @@ namespace iScada.Tests
             {
                 var area = ((iScadaRun.FormEdit)Screen(f, "Form1")).drawArea;
                 Action<int> click = x => Call(area, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, 20, 0));
+                // a malformed event right after a good one: the good one writes its own value
                 click(60);
+                click(110);
                 Pump(2000, () => "5".Equals(Var("VirtualDev1_Var2").Value));
                 Assert.Equal("5", Var("VirtualDev1_Var2").Value);
-                click(110);
                 Pump(300);
                 Assert.Equal("5", Var("VirtualDev1_Var2").Value);
                 Assert.False(Screen(f, "Form2").Visible);
