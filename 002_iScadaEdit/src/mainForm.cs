@@ -1235,7 +1235,7 @@ namespace iScadaEdit
         }
         /// <summary>
         /// Closing the current project first rebuilds the tree, so a refusal at the new-project
-        /// dialog leaves an empty tree. myProjectPath still points to the old folder in that case.
+        /// dialog leaves an empty tree and no project open.
         /// </summary>
         private void toolStripButtonNew_Click(object sender, EventArgs e)//新建工程
         {
@@ -1248,6 +1248,7 @@ namespace iScadaEdit
                 CloseProject();
                 this.m_solutionExplorer.closeTreeSolution();
                 this.m_solutionExplorer.initTreeSolution();
+                myProjectPath = "";
             }
             FormNewProject theNewPrjDlg = new FormNewProject();
 
@@ -1289,6 +1290,7 @@ namespace iScadaEdit
                 CloseProject();
                 this.m_solutionExplorer.closeTreeSolution();
                 this.m_solutionExplorer.initTreeSolution();
+                myProjectPath = "";
             }
             openFileDialog1.Filter = "iScada Files (*.iScada)|*.iScada";
             openFileDialog1.InitialDirectory = "";
@@ -1719,9 +1721,13 @@ namespace iScadaEdit
         {    
             SourceGrid.Grid theGrid = (SourceGrid.Grid)sender;
             // MouseDownPosition is the cell under the press, which may be Empty if the press was
-            // outside the cells.
+            // outside the cells. A header cell or an empty area opens nothing.
             int Row = theGrid.MouseDownPosition.Row;
             int Column = theGrid.MouseDownPosition.Column;
+            if (Row < theGrid.FixedRows)
+            {
+                return;
+            }
             if (theGrid[0, Column].DisplayText == "时间或表达式")
             {
                 ICellVirtual cell = theGrid.GetCell(Row, Column);
@@ -2472,7 +2478,7 @@ namespace iScadaEdit
             LookOrCreateForm(fn);
         }
         /// <summary>
-        /// Closes and forgets the first screen whose Text contains name, then deletes its file. The
+        /// Closes and forgets the screen whose Text is name, then deletes its file. The
         /// return value is true only when a file was deleted. A screen never opened is not in the
         /// list, so its file is kept.
         /// </summary>
@@ -2481,7 +2487,7 @@ namespace iScadaEdit
             bool isFound = false;
             foreach (FormEdit theForm in editFormList)
             {
-                if (theForm.Text.Contains(name))
+                if (theForm.Text == name)
                 {
                     frmedit = theForm;
                     frmedit.Close();

@@ -182,6 +182,23 @@ namespace iScada.Tests
             var screen = Field<List<iScadaEdit.FormEdit>>(frm, "editFormList").Single();
             Assert.Equal("Form1", screen.Text);
             Assert.IsType<DrawRectangle>(screen.drawArea.Document.DrawObjectList.Single());
+            // A double-click on a header cell or outside the cells of a device grid opens no picker.
+            SourceGrid.Grid rules = Devices()[1].virGrid;
+            var header = (System.Drawing.Rectangle)Call(rules, "CellRect", 0, 1);
+            foreach (var at in new[] { header.Location + new System.Drawing.Size(2, 2), new System.Drawing.Point(2, 1000) })
+            {
+                Call(rules, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+                Assert.Empty(AnswerDialogs(null, () => Call(rules, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0))));
+            }
+            // Confirming Open or New and then cancelling its dialog leaves no project, so Save keeps the file.
+            string saved = File.ReadAllText(file);
+            foreach (string button in new[] { "toolStripButtonOpen_Click", "toolStripButtonNew_Click" })
+            {
+                AnswerDialogs(null, () => Call(frm, button, Click));
+                Call(frm, "toolStripButtonSave_Click", Click);
+                Assert.Equal(saved, File.ReadAllText(file));
+                Assert.Empty(AnswerDialogs(file, () => Call(frm, "toolStripButtonOpen_Click", Click)));
+            }
             frm.CloseProject();
             frm.Dispose();
 
@@ -339,6 +356,12 @@ namespace iScada.Tests
                 ClickInto(f, Field<iScadaEdit.Solution>(f, "m_solutionExplorer").solutionwindow);
                 Call(f, "DeleteForm", "Form2");
                 Assert.Same(form1, Field<iScadaEdit.FormEdit>(f, "frmedit"));
+                // With Form10 opened before Form1, deleting Form1 leaves Form10.
+                Call(f, "DeleteForm", "Form1");
+                Call(f, "newFormEdit", "Form10");
+                Call(f, "newFormEdit", "Form1");
+                Call(f, "DeleteForm", "Form1");
+                Assert.Equal("Form10", Field<List<iScadaEdit.FormEdit>>(f, "editFormList").Single().Text);
 
                 // Two device windows: the row menu adds to the one clicked last.
                 typeof(iScadaEdit.mainForm).GetField("myProjectPath", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(f, Dir);
