@@ -328,6 +328,7 @@ namespace iScadaEdit
             else
             {
                 BaseDrawObject theObj = frmedit.drawArea.Document.SelectedDrawObjectList[0];
+                int argb;
 
                 // GraphType 1 is cast to DrawLine. A shape reporting 1 must really be a DrawLine,
                 // or the cast throws InvalidCastException.
@@ -356,12 +357,12 @@ namespace iScadaEdit
                                     theLine.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    // If the closing '#' after the ARGB part is missing, the name
-                                    // set two lines above is reset to "". The colour is then left
-                                    // unchanged.
-                                    if (colorindex > 0)
+                                    // If the closing '#' after the ARGB part is missing, or the ARGB
+                                    // part is not a number, the name set two lines above is reset
+                                    // to "". The colour is then left unchanged.
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theLine.newEdgeColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theLine.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -411,9 +412,9 @@ namespace iScadaEdit
                                     thePolygon.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        thePolygon.newEdgeColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        thePolygon.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -444,9 +445,9 @@ namespace iScadaEdit
                                     thePolygon.FillColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        thePolygon.newFillColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        thePolygon.newFillColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -492,9 +493,9 @@ namespace iScadaEdit
                                     theCircle.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newEdgeColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theCircle.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -528,9 +529,9 @@ namespace iScadaEdit
                                     theCircle.FillColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newFillColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theCircle.newFillColor = Color.FromArgb(argb);
                                     }
                                 }
                                 else
@@ -593,9 +594,9 @@ namespace iScadaEdit
                                     theRectangle.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theRectangle.newEdgeColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theRectangle.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -626,9 +627,9 @@ namespace iScadaEdit
                                     theRectangle.FillColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theRectangle.newFillColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theRectangle.newFillColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -694,9 +695,9 @@ namespace iScadaEdit
                                     theCircle.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
-                                    if (colorindex > 0)
+                                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newEdgeColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                                        theCircle.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
@@ -782,6 +783,7 @@ namespace iScadaEdit
                 {
                     string str = cp.Value.ToString();
                     int colorindex = str.IndexOf('#');
+                    int argb;
                     if (colorindex == 0)
                     {
                         str = str.Remove(0, 1);
@@ -794,31 +796,34 @@ namespace iScadaEdit
                         else
                         {
                             MessageBox.Show("动画字符串格式错误!");
+                            vf.Dispose();
                             return cp.Value;
                         }
                     }
                     else
                     {
                         MessageBox.Show("动画字符串格式错误!");
+                        vf.Dispose();
                         return cp.Value;
                     }
-                    // After "#var#" is removed, the rest must be exactly "argb#". Text after the
-                    // final '#' is reported as a format error.
+                    // After "#var#" is removed, the rest must be exactly "argb#" with a numeric
+                    // argb. Anything else is reported as a format error.
                     colorindex = str.IndexOf('#');
-                    if (colorindex > 0)
+                    if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                     {
-                        // Convert.ToInt32 throws on a non-numeric colour part.
-                        vf.FillColor = Color.FromArgb(Convert.ToInt32(str.Substring(0, colorindex)));
+                        vf.FillColor = Color.FromArgb(argb);
                         str = str.Remove(0, colorindex + 1);
                         if (str != "")
                         {
                             MessageBox.Show("动画字符串格式错误!");
+                            vf.Dispose();
                             return cp.Value;
                         }
                     }
                     else
                     {
                         MessageBox.Show("动画字符串格式错误,没有选择动画内容!");
+                        vf.Dispose();
                         return cp.Value;
                     }
 
@@ -861,8 +866,6 @@ namespace iScadaEdit
                 }
             }
 
-            // vf is disposed only on this path. The early format-error returns above leave it
-            // undisposed.
             vf.Dispose();
             return cp.Value;
         }
@@ -1303,10 +1306,9 @@ namespace iScadaEdit
                 // equals myProjectPath. Save then writes next to the opened file.
                 myProjectPath = new FileInfo(theFileName).DirectoryName;
                 string theName = new FileInfo(theFileName).Name;
-                // Removes the seven-character ".iScada" suffix. For "Demo.iScada" this gives
-                // "Demo". The filter matches "*.iScada" regardless of case, but Contains is
-                // case-sensitive, so a lower-case ".iscada" leaves myProjectName unset.
-                if (theName.Contains(".iScada"))
+                // Removes the seven-character ".iScada" suffix, in any case, as the filter
+                // matches it. For "Demo.iScada" this gives "Demo".
+                if (theName.EndsWith(".iScada", StringComparison.OrdinalIgnoreCase))
                 {
                     myProjectName = theName.Substring(0, theName.Length - 7);
                 }
@@ -2335,9 +2337,7 @@ namespace iScadaEdit
                     string Nodename = m_solutionExplorer.solutionwindow.SelectedNode.Text;
                     foreach (virtualForm theForm in DeviceFormList)
                     {
-                        // The match is by substring, so "VirtualDev1" also matches "VirtualDev10".
-                        // The first window in list order wins.
-                        if (theForm.Text.Contains(Nodename))
+                        if (theForm.Text == Nodename)
                         {
                             DevForm = theForm;
                             DevForm.Show();
@@ -2354,7 +2354,6 @@ namespace iScadaEdit
             string Nodename = m_solutionExplorer.solutionwindow.SelectedNode.Text;
             foreach (virtualForm theForm in DeviceFormList)
             {
-                // The exact name is matched here, unlike the view handler.
                 if (Nodename == theForm.Text)
                 {
                     if (DialogResult.No == MessageBox.Show("确实要删除该设备吗？", "重要提示", MessageBoxButtons.YesNo))

@@ -151,12 +151,14 @@ namespace iScadaEdit
         {
             try
             {
-                FileStream fs = new FileStream(pathname, FileMode.Open);
-                XmlSerializer ser = new XmlSerializer(typeof(List<DeviceManage>));
-                // If reading or deserializing fails, the message is shown and DeviceList keeps its
-                // previous contents, so the grid is still filled from that older list.
-                DeviceList = (List<DeviceManage>)ser.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(pathname, FileMode.Open))
+                {
+                    XmlSerializer ser = new XmlSerializer(typeof(List<DeviceManage>));
+                    // If reading or deserializing fails, the message is shown and DeviceList keeps
+                    // its previous contents, so the grid is still filled from that older list.
+                    DeviceList = (List<DeviceManage>)ser.Deserialize(fs);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -526,11 +528,13 @@ namespace iScadaEdit
                 //创建XmlSerializer对象
                 XmlSerializer serializer = new XmlSerializer(typeof(List<DeviceManage>));
                 //创建一个StreamWriter写入流
-                StreamWriter writer = new StreamWriter(pathname);
-                //序列化对象到文件
-                serializer.Serialize(writer, DeviceList);
-                //关闭写入流
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(pathname))
+                {
+                    //序列化对象到文件
+                    serializer.Serialize(writer, DeviceList);
+                    //关闭写入流
+                    writer.Close();
+                }
             }
             catch (Exception ex)
             {
