@@ -1,5 +1,5 @@
 // Stand-in for SourceGrid's cells (namespace SourceGrid.Cells): a typed text cell, a cell edited
-// through an editor, the column header and the check box, as 002_iScadaEdit creates and reads them.
+// through an editor, the column header and the check box, as iScadaEdit creates and reads them.
 using System;
 using System.Globalization;
 using SourceGrid.Cells.Editors;

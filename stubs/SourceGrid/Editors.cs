@@ -1,5 +1,5 @@
 // Stand-in for SourceGrid's cell editors (namespace SourceGrid.Cells.Editors): the combo-box editor
-// whose Control is a WinForms ComboBox, as 002_iScadaEdit uses it.
+// whose Control is a WinForms ComboBox, as iScadaEdit uses it.
 using System;
 using System.Collections;
 using System.Windows.Forms;

@@ -1,5 +1,5 @@
 // Stand-in for SourceGrid's selection (namespace SourceGrid.Selection): the selected cells of a
-// Grid, read by 002_iScadaEdit as the rows of the selection region, and FocusRow.
+// Grid, read by iScadaEdit as the rows of the selection region, and FocusRow.
 using System;
 
 namespace SourceGrid.Selection
