@@ -20,9 +20,9 @@ namespace iScadaRun
         public event ResponseData OnResponseData;
         public event ExceptionData OnException;
 
-        private const byte excTimeout = 255;
-        private const byte excConnectionLost = 254;
-        private const byte excNotConnected = 253;
+        public const byte excTimeout = 255;
+        public const byte excConnectionLost = 254;
+        public const byte excNotConnected = 253;
         private const int timeout = 2000;       //ms a request waits for its reply
 
         private class Request

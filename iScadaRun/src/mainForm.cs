@@ -168,8 +168,6 @@ namespace iScadaRun
             frmedit = new FormEdit();
             editFormList.Add(frmedit);
 
-            string spath = myProjectFullName + "\\" + name;
-
             // 640×480 is only the initial size. CommandOpen in openForm loads the real screen.
             frmedit.NewFormEdit(name, 640,480);
             frmedit.Text = name;
@@ -189,9 +187,9 @@ namespace iScadaRun
         /// </summary>
         private bool DealEvent(string sEvent)
         {
-            string strPraise = sEvent;
+            string strParse = sEvent;
 
-            if (strPraise == "")
+            if (strParse == "")
             {
                 return false;
             }
@@ -200,20 +198,20 @@ namespace iScadaRun
             sEventContent = "";
             sEventValue = "";
 
-            if (strPraise.Length > 0)
+            if (strParse.Length > 0)
             {
-                int iPos2 = strPraise.IndexOf('#');
+                int iPos = strParse.IndexOf('#');
                 // The string must begin with '#'. Anything else is rejected before any field is
                 // set.
-                if (iPos2 == 0)
+                if (iPos == 0)
                 {
-                    strPraise = strPraise.Remove(0, 1);
-                    iPos2 = strPraise.IndexOf('#');
-                    // The type must be non-empty. "##..." gives iPos2 == 0 and is rejected.
-                    if (iPos2 > 0)
+                    strParse = strParse.Remove(0, 1);
+                    iPos = strParse.IndexOf('#');
+                    // The type must be non-empty. "##..." gives iPos == 0 and is rejected.
+                    if (iPos > 0)
                     {
-                        sEventType = strPraise.Substring(0, iPos2);
-                        strPraise = strPraise.Remove(0, iPos2 + 1);
+                        sEventType = strParse.Substring(0, iPos);
+                        strParse = strParse.Remove(0, iPos + 1);
                     }
                     else
                     {
@@ -225,12 +223,12 @@ namespace iScadaRun
                     return false;
                 }
 
-                iPos2 = strPraise.IndexOf('#');
+                iPos = strParse.IndexOf('#');
                 // The content must be non-empty and followed by '#'. "#type#" alone fails here.
-                if (iPos2 > 0)
+                if (iPos > 0)
                 {
-                    sEventContent = strPraise.Substring(0, iPos2);
-                    strPraise = strPraise.Remove(0, iPos2 + 1);
+                    sEventContent = strParse.Substring(0, iPos);
+                    strParse = strParse.Remove(0, iPos + 1);
                 }
                 else
                 {
@@ -240,15 +238,15 @@ namespace iScadaRun
                 // After the content, either nothing remains, which means no value, or exactly one
                 // "value#" remains. Any text after the value's closing '#' rejects the whole
                 // string.
-                if (strPraise != "")
+                if (strParse != "")
                 {
-                    iPos2 = strPraise.IndexOf('#');
-                    if (iPos2 > 0)
+                    iPos = strParse.IndexOf('#');
+                    if (iPos > 0)
                     {
-                        sEventValue = strPraise.Substring(0, iPos2);
-                        strPraise = strPraise.Remove(0, iPos2 + 1);
+                        sEventValue = strParse.Substring(0, iPos);
+                        strParse = strParse.Remove(0, iPos + 1);
 
-                        if (strPraise != "")
+                        if (strParse != "")
                         {
                             return false;
                         }
@@ -1012,7 +1010,7 @@ namespace iScadaRun
                                 obj.Lock = true;
                             }
                         }
-                        ConnnectDriver();   //启动定时器
+                        ConnectDriver();   //启动定时器
                     }
                     else
                     {
@@ -1043,7 +1041,7 @@ namespace iScadaRun
 
         #region connectDriver
         //定时器连接驱动
-        private bool ConnnectDriver()
+        private bool ConnectDriver()
         {
             //初始化变量值地址表达式分析器实例
             express = new AccidenceAnalyzer();
@@ -1234,8 +1232,7 @@ namespace iScadaRun
                         // 131073.
                         int high = (values[2] << 8) + values[3];
                         int low = (values[0] << 8) + values[1];
-                        int temp = (high << 16) + low;
-                        ID.Value = BitConverter.ToInt32(BitConverter.GetBytes(temp), 0);
+                        ID.Value = (high << 16) + low;
                     }
                     else if (ID.Valuetype.Equals(System.TypeCode.Int16))
                     {
@@ -1296,13 +1293,13 @@ namespace iScadaRun
                 case 10:
                     exc += "Gateway path unavailbale!";
                     break;
-                case 255:
+                case Master.excTimeout:
                     exc += "Slave timed out!";
                     break;
-                case 254:
+                case Master.excConnectionLost:
                     exc += "Connection is lost!";
                     break;
-                case 253:
+                case Master.excNotConnected:
                     exc += "Not connected!";
                     break;
                 default:
@@ -1321,14 +1318,12 @@ namespace iScadaRun
         #endregion
 
         #region 数据变化刷新画面
-        private void var_OnVirDataChanged(Variable sender)
+        private void var_OnVirDataChanged(Variable var)
         {
             // Locks on the variable object for the whole redraw, so two updates of the same
             // variable never walk the screens at the same time.
-            lock (sender)
+            lock (var)
             {
-                Variable var = sender;
-
                 // Every screen is checked for each variable change, not only the visible one.
                 foreach (FormEdit frm in editFormList)
                 {
@@ -1439,8 +1434,7 @@ namespace iScadaRun
                                         {
                                             // Visibility follows the same non-zero rule as the
                                             // colours.
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            drawLine.Visible = bv;
+                                            drawLine.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (drawLine.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -1453,8 +1447,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    drawLine.Visible = bv;
+                                                    drawLine.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
@@ -1538,8 +1531,7 @@ namespace iScadaRun
                                     {
                                         if (drawPolygon.visibleName == var.Name)
                                         {
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            drawPolygon.Visible = bv;
+                                            drawPolygon.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (drawPolygon.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -1552,8 +1544,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    drawPolygon.Visible = bv;
+                                                    drawPolygon.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
@@ -1813,8 +1804,7 @@ namespace iScadaRun
                                     {
                                         if (quardShape.visibleName == var.Name)
                                         {
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            quardShape.Visible = bv;
+                                            quardShape.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (quardShape.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -1827,8 +1817,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    quardShape.Visible = bv;
+                                                    quardShape.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
@@ -2090,8 +2079,7 @@ namespace iScadaRun
                                     {
                                         if (drawText.visibleName == var.Name)
                                         {
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            drawText.Visible = bv;
+                                            drawText.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (drawText.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -2104,8 +2092,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    drawText.Visible = bv;
+                                                    drawText.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
@@ -2312,8 +2299,7 @@ namespace iScadaRun
                                     {
                                         if (drawButton.visibleName == var.Name)
                                         {
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            drawButton.Visible = bv;
+                                            drawButton.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (drawButton.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -2326,8 +2312,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    drawButton.Visible = bv;
+                                                    drawButton.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
@@ -2493,8 +2478,7 @@ namespace iScadaRun
                                     {
                                         if (drawPic.visibleName == var.Name)
                                         {
-                                            bool bv = Convert.ToDecimal(var.Value) != 0;
-                                            drawPic.Visible = bv;
+                                            drawPic.Visible = Convert.ToDecimal(var.Value) != 0;
                                         }
                                         else if (drawPic.visibleName.IndexOf(var.Name) >= 0)
                                         {
@@ -2507,8 +2491,7 @@ namespace iScadaRun
                                                 }
                                                 else
                                                 {
-                                                    bool bv = Convert.ToDecimal(oExpress) != 0;
-                                                    drawPic.Visible = bv;
+                                                    drawPic.Visible = Convert.ToDecimal(oExpress) != 0;
                                                 }
                                             }
                                         }
