@@ -100,7 +100,7 @@ namespace iScadaEdit
         {
             // Dispatch is on the grid label, so renaming a property in RTUInfo or UserDLLInfo
             // silently stops its write-back here.
-            switch (e.ChangedItem.Label.ToString())
+            switch (e.ChangedItem.Label)
             {
                 case "Ip":
                     foreach (virtualForm theForm in DeviceFormList)
@@ -109,14 +109,14 @@ namespace iScadaEdit
                         // This relies on the node still being selected while the grid is edited.
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
                                 // Only the entry whose DeviceName equals the window Text receives
                                 // the value. The device windows built in this file each hold one
                                 // such entry.
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.DeviceAddr = e.ChangedItem.Value.ToString();
+                                    theDev.DeviceAddr = e.ChangedItem.Value.ToString();
                                     break;
                                 }
                             }
@@ -131,11 +131,11 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.Rename = e.ChangedItem.Value.ToString();
+                                    theDev.Rename = e.ChangedItem.Value.ToString();
                                     break;
                                 }
                             }
@@ -150,11 +150,11 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.DeviceAddr = e.ChangedItem.Value.ToString();
+                                    theDev.DeviceAddr = e.ChangedItem.Value.ToString();
                                     break;
                                 }
                             }
@@ -167,20 +167,20 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disable in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disable.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
                                     // A zero or negative poll time is replaced with 1000 ms after
                                     // a warning. Values above zero are stored as entered.
                                     if (Convert.ToInt32(e.ChangedItem.Value) <= 0)
                                     {
                                         MessageBox.Show(" 刷新时间不能小于0ms");
-                                        disable.RefreshTime = 1000;
+                                        theDev.RefreshTime = 1000;
                                     }
                                     else
                                     {
-                                        disable.RefreshTime = Convert.ToInt32(e.ChangedItem.Value);
+                                        theDev.RefreshTime = Convert.ToInt32(e.ChangedItem.Value);
                                     }
                                     break;
                                 }
@@ -194,13 +194,13 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
                                     // Convert.ToInt32 throws FormatException on non-numeric text.
                                     // There is no catch here.
-                                    disbale.BaudRate = Convert.ToInt32(e.ChangedItem.Value.ToString());
+                                    theDev.BaudRate = Convert.ToInt32(e.ChangedItem.Value.ToString());
                                     break;
                                 }
                             }
@@ -213,11 +213,11 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.Databit = Convert.ToInt32(e.ChangedItem.Value.ToString());
+                                    theDev.Databit = Convert.ToInt32(e.ChangedItem.Value.ToString());
                                     break;
                                 }
                             }
@@ -231,11 +231,11 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.Stopbit = Convert.ToInt32(e.ChangedItem.Value.ToString());
+                                    theDev.Stopbit = Convert.ToInt32(e.ChangedItem.Value.ToString());
                                     break;
                                 }
                             }
@@ -249,11 +249,11 @@ namespace iScadaEdit
                     {
                         if (theForm.Text.Equals(this.m_solutionExplorer.solutionwindow.SelectedNode.Text))
                         {
-                            foreach (DeviceManage disbale in theForm.DeviceList)
+                            foreach (DeviceManage theDev in theForm.DeviceList)
                             {
-                                if (disbale.DeviceName.Equals(theForm.Text))
+                                if (theDev.DeviceName.Equals(theForm.Text))
                                 {
-                                    disbale.Paritybit = Convert.ToInt32(e.ChangedItem.Value.ToString());
+                                    theDev.Paritybit = Convert.ToInt32(e.ChangedItem.Value.ToString());
                                     break;
                                 }
                             }
@@ -273,12 +273,12 @@ namespace iScadaEdit
             // grid shows the Document, set by frmedit_MouseClick.
             if (frmedit.drawArea.Document.SelectedDrawObjectList.Count <= 0)
             {
-                if (e.ChangedItem.Label.ToString() == "Height")
+                if (e.ChangedItem.Label == "Height")
                 {
                     frmedit.drawArea.Height = Convert.ToInt32(e.ChangedItem.Value);
                 }
 
-                if (e.ChangedItem.Label.ToString() == "Width")
+                if (e.ChangedItem.Label == "Width")
                 {
                     frmedit.drawArea.Width = Convert.ToInt32(e.ChangedItem.Value);
                 }
@@ -305,7 +305,7 @@ namespace iScadaEdit
 
              BaseDrawObject theObj = frmedit.drawArea.Document.SelectedDrawObjectList[0];
 
-             switch (e.ChangedItem.Label.ToString())
+             switch (e.ChangedItem.Label)
              {
                  case "鼠标单击":
                      theObj.eventContent1 = e.ChangedItem.Value.ToString();
@@ -337,7 +337,7 @@ namespace iScadaEdit
                     DrawLine theLine = (DrawLine)theObj;
                     string str;
                     int colorindex;
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         // A colour binding has the form "#var#argb#". For "#Tag1#-65536#",
                         // edgeColorName becomes "Tag1" and newEdgeColor becomes
@@ -398,7 +398,7 @@ namespace iScadaEdit
                     DrawPolygon thePolygon = (DrawPolygon)theObj;
                     string str;
                     int colorindex;
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         case "边缘色":
                             str = e.ChangedItem.Value.ToString();
@@ -479,7 +479,7 @@ namespace iScadaEdit
                     int colorindex;
                     BaseDrawObject theCircle = theObj;
 
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         case "边缘色":
                             str = e.ChangedItem.Value.ToString();
@@ -580,7 +580,7 @@ namespace iScadaEdit
                     int colorindex;
                     BaseDrawObject theRectangle = theObj;
 
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         case "边缘色":
                             str = e.ChangedItem.Value.ToString();
@@ -677,10 +677,10 @@ namespace iScadaEdit
                 if (theObj.GraphType == 7)
                 {
                     // Type 7 is cast to DrawPic. It has no fill colour binding.
-                    DrawPic theCircle = (DrawPic)theObj;
+                    DrawPic thePic = (DrawPic)theObj;
                     string str;
                     int colorindex;
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         case "边缘色":
                             str = e.ChangedItem.Value.ToString();
@@ -692,46 +692,46 @@ namespace iScadaEdit
                                 colorindex = str.IndexOf('#');
                                 if (colorindex > 0)
                                 {
-                                    theCircle.edgeColorName = str.Substring(0, colorindex);
+                                    thePic.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
                                     if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newEdgeColor = Color.FromArgb(argb);
+                                        thePic.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
-                                        theCircle.edgeColorName = "";
+                                        thePic.edgeColorName = "";
                                     }
                                 }
                             }
                             else
                             {
-                                theCircle.edgeColorName = "";
+                                thePic.edgeColorName = "";
                             }
                             break;
                         case "边缘宽":
-                            theCircle.edgeWidthName = e.ChangedItem.Value.ToString();
+                            thePic.edgeWidthName = e.ChangedItem.Value.ToString();
                             break;
                         case "可见":
-                            theCircle.visibleName = e.ChangedItem.Value.ToString();
+                            thePic.visibleName = e.ChangedItem.Value.ToString();
                             break;
                         case "X位置":
-                            theCircle.xName = e.ChangedItem.Value.ToString();
+                            thePic.xName = e.ChangedItem.Value.ToString();
                             break;
                         case "Y位置":
-                            theCircle.yName = e.ChangedItem.Value.ToString();
+                            thePic.yName = e.ChangedItem.Value.ToString();
                             break;
                         case "宽度":
-                            theCircle.widthName = e.ChangedItem.Value.ToString();
+                            thePic.widthName = e.ChangedItem.Value.ToString();
                             break;
                         case "高度":
-                            theCircle.heightName = e.ChangedItem.Value.ToString();
+                            thePic.heightName = e.ChangedItem.Value.ToString();
                             break;
                         case "旋转":
                             break;
                     }
-                    if (theCircle.edgeColorName == "" && theCircle.edgeWidthName == "" && theCircle.visibleName == "" && theCircle.xName == "" && theCircle.yName == "" && theCircle.widthName == "" && theCircle.heightName == "")
+                    if (thePic.edgeColorName == "" && thePic.edgeWidthName == "" && thePic.visibleName == "" && thePic.xName == "" && thePic.yName == "" && thePic.widthName == "" && thePic.heightName == "")
                     {
                         theObj.bHaveAction = false;
                     }
@@ -749,7 +749,7 @@ namespace iScadaEdit
                 if (theObj.GraphType == 9)//曲线
                 {
                     DrawCurve theCurve = (DrawCurve)theObj;
-                    switch (e.ChangedItem.Label.ToString())
+                    switch (e.ChangedItem.Label)
                     {
                         case "曲线变量":
                             theCurve.textName = e.ChangedItem.Value.ToString();
@@ -877,13 +877,13 @@ namespace iScadaEdit
         {
             CustomProperty cp = (CustomProperty)((CustomProperty.CustomPropertyDescriptor)sender).CustomProperty;
 
-            EventSetupForm FEventSetFrom = new EventSetupForm();
+            EventSetupForm FEventSetForm = new EventSetupForm();
             string str = cp.Value.ToString();
             if (str == "")
             {
-                FEventSetFrom.sComboxContent = "";
-                FEventSetFrom.sContent = "";
-                FEventSetFrom.sValue = "";
+                FEventSetForm.sComboxContent = "";
+                FEventSetForm.sContent = "";
+                FEventSetForm.sValue = "";
             }
             else
             {
@@ -897,7 +897,7 @@ namespace iScadaEdit
                         colorindex = str.IndexOf('#');
                         if (colorindex > 0)
                         {
-                            FEventSetFrom.sComboxContent = str.Substring(0, colorindex);
+                            FEventSetForm.sComboxContent = str.Substring(0, colorindex);
                             str = str.Remove(0, colorindex + 1);
                         }
                         else
@@ -914,7 +914,7 @@ namespace iScadaEdit
                     colorindex = str.IndexOf('#');
                     if (colorindex > 0)
                     {
-                        FEventSetFrom.sContent = str.Substring(0, colorindex);
+                        FEventSetForm.sContent = str.Substring(0, colorindex);
                         str = str.Remove(0, colorindex + 1);
                     }
                     else
@@ -929,7 +929,7 @@ namespace iScadaEdit
                         colorindex = str.IndexOf('#');
                         if (colorindex > 0)
                         {
-                            FEventSetFrom.sValue = str.Substring(0, colorindex);
+                            FEventSetForm.sValue = str.Substring(0, colorindex);
                             str = str.Remove(0, colorindex + 1);
                             if (str != "")
                             {
@@ -944,48 +944,48 @@ namespace iScadaEdit
                     }
                     else
                     {
-                       FEventSetFrom.sValue = "";
+                       FEventSetForm.sValue = "";
                     }
                 }
             }
 
 
 
-            FEventSetFrom.ShowDialog();
-            if (FEventSetFrom.DialogResult == DialogResult.OK)
+            FEventSetForm.ShowDialog();
+            if (FEventSetForm.DialogResult == DialogResult.OK)
             {
                 // An empty kind clears the stored event.
-                if (FEventSetFrom.sComboxContent == "")
+                if (FEventSetForm.sComboxContent == "")
                 {
                     cp.Value = "";
                 }
                 else
                 {
-                    if (FEventSetFrom.sContent == "")
+                    if (FEventSetForm.sContent == "")
                     {
                         MessageBox.Show("没有选择事件内容!");
-                        FEventSetFrom.Dispose();
+                        FEventSetForm.Dispose();
                         return cp.Value;
                     }
                     // Only the set-variable kind needs and stores the value segment. Other kinds
                     // drop it.
-                    if (FEventSetFrom.sComboxContent == "设置变量值")
+                    if (FEventSetForm.sComboxContent == "设置变量值")
                     {
-                        if (FEventSetFrom.sValue == "")
+                        if (FEventSetForm.sValue == "")
                         {
                             MessageBox.Show("没有设定变量串!");
-                            FEventSetFrom.Dispose();
+                            FEventSetForm.Dispose();
                             return cp.Value;
                         }
-                        cp.Value = "#" + FEventSetFrom.sComboxContent + "#" + FEventSetFrom.sContent + "#" + FEventSetFrom.sValue + "#";
+                        cp.Value = "#" + FEventSetForm.sComboxContent + "#" + FEventSetForm.sContent + "#" + FEventSetForm.sValue + "#";
                     }
                     else
                     {
-                        cp.Value = "#" + FEventSetFrom.sComboxContent + "#" + FEventSetFrom.sContent + "#";
+                        cp.Value = "#" + FEventSetForm.sComboxContent + "#" + FEventSetForm.sContent + "#";
                     }
                 }
             }
-            FEventSetFrom.Dispose();
+            FEventSetForm.Dispose();
             return cp.Value;
         }
 
@@ -1109,11 +1109,7 @@ namespace iScadaEdit
                     return;
                 }
                 Point point = new Point(e.X, e.Y);
-                    // The new ContextMenuStrip is replaced by the shared designer menu on the next
-                    // line. Only the designer menu is shown.
-                    ContextMenuStrip virmenu = new ContextMenuStrip();
-                    virmenu = contextMenuStripDeviceRight;
-                    virmenu.Show(DevForm, point);
+                    contextMenuStripDeviceRight.Show(DevForm, point);
                
             }
         }
@@ -1156,7 +1152,7 @@ namespace iScadaEdit
                         }
                         // des is a copy. Changes return only through
                         // GetpropertyGrid_PropertyValueChanged.
-                        this.m_propertyWindow.propertyGrid.SelectedObject = (Object)des;
+                        this.m_propertyWindow.propertyGrid.SelectedObject = des;
                     }
                     else if (node.Text.Contains("ModbusTcpDev"))
                     {
@@ -1177,7 +1173,7 @@ namespace iScadaEdit
                                 break;
                             }
                         }
-                        this.m_propertyWindow.propertyGrid.SelectedObject = (Object)des;
+                        this.m_propertyWindow.propertyGrid.SelectedObject = des;
                     }
                     else
                     {
@@ -1338,7 +1334,6 @@ namespace iScadaEdit
         {
             frmedit = new FormEdit();
             editFormList.Add(frmedit);
-            string theFileName = myProjectFullName + @"\" + name;
             frmedit.NewFormEdit(name, 620, 460);
             frmedit.Text = name;
             frmedit.TabText = name;
@@ -1354,9 +1349,9 @@ namespace iScadaEdit
         /// </summary>
         private void frmedit_Activated(object sender, EventArgs e)
         {
-            FormEdit formAtivate = (FormEdit)sender;
+            FormEdit formActivate = (FormEdit)sender;
             bool fe = true;
-            fe=ShowForm(formAtivate.Text);
+            fe=ShowForm(formActivate.Text);
             if (!fe)
             {
                 MessageBox.Show("没发现该窗体！");
@@ -1678,7 +1673,7 @@ namespace iScadaEdit
                         return;
                     }
                 }
-                bool theflag = false;
+                bool isFound = false;
                 TreeNode childNode = new TreeNode("事件设备");
                 childNode.ImageIndex = 8;
                 childNode.SelectedImageIndex = 8;
@@ -1693,10 +1688,10 @@ namespace iScadaEdit
                     if (theForm.Text == "事件设备")
                     {
                         theForm.Show(dockPanel1);
-                        theflag = true;
+                        isFound = true;
                     }
                 }
-                if (!theflag)
+                if (!isFound)
                 {
                     DevForm = new virtualForm();
                     DeviceFormList.Add(DevForm);
@@ -1734,9 +1729,9 @@ namespace iScadaEdit
             {
                 ICellVirtual cell = theGrid.GetCell(Row, Column);
                 SourceGrid.Position p1 = new SourceGrid.Position(Row, Column);
-                SourceGrid.CellContext o3 = new SourceGrid.CellContext(theGrid, p1, cell);
+                SourceGrid.CellContext context = new SourceGrid.CellContext(theGrid, p1, cell);
                 VarForm vf = new VarForm();
-                vf.VarExpress = o3.DisplayText;
+                vf.VarExpress = context.DisplayText;
                 vf.actionList(DeviceFormList);
                 vf.SetFillColorVisible(false);
                 vf.ShowDialog();
@@ -1750,9 +1745,9 @@ namespace iScadaEdit
             {
                 ICellVirtual cell = theGrid.GetCell(Row, Column);
                 SourceGrid.Position p1 = new SourceGrid.Position(Row, Column);
-                SourceGrid.CellContext o3 = new SourceGrid.CellContext(theGrid, p1, cell);
+                SourceGrid.CellContext context = new SourceGrid.CellContext(theGrid, p1, cell);
                 VarForm vf = new VarForm();
-                vf.VarExpress = o3.DisplayText;
+                vf.VarExpress = context.DisplayText;
                 vf.actionList(DeviceFormList);
                 vf.SetFillColorVisible(false);
                 vf.ShowDialog();
@@ -1766,15 +1761,15 @@ namespace iScadaEdit
             {
                 ICellVirtual cell = theGrid.GetCell(Row, Column);
                 SourceGrid.Position p1 = new SourceGrid.Position(Row, Column);
-                SourceGrid.CellContext o3 = new SourceGrid.CellContext(theGrid, p1, cell);
-                EventSetupForm FEventSetFrom = new EventSetupForm();
-                string str = o3.DisplayText;
+                SourceGrid.CellContext context = new SourceGrid.CellContext(theGrid, p1, cell);
+                EventSetupForm FEventSetForm = new EventSetupForm();
+                string str = context.DisplayText;
                 // A single space also counts as empty.
                 if (str == "" || str==" ")
                 {
-                    FEventSetFrom.sComboxContent = "";
-                    FEventSetFrom.sContent = "";
-                    FEventSetFrom.sValue = "";
+                    FEventSetForm.sComboxContent = "";
+                    FEventSetForm.sContent = "";
+                    FEventSetForm.sValue = "";
                 }
                 else
                 {
@@ -1787,7 +1782,7 @@ namespace iScadaEdit
                             colorindex = str.IndexOf('#');
                             if (colorindex > 0)
                             {
-                                FEventSetFrom.sComboxContent = str.Substring(0, colorindex);
+                                FEventSetForm.sComboxContent = str.Substring(0, colorindex);
                                 str = str.Remove(0, colorindex + 1);
                             }
                             else
@@ -1804,7 +1799,7 @@ namespace iScadaEdit
                         colorindex = str.IndexOf('#');
                         if (colorindex > 0)
                         {
-                            FEventSetFrom.sContent = str.Substring(0, colorindex);
+                            FEventSetForm.sContent = str.Substring(0, colorindex);
                             str = str.Remove(0, colorindex + 1);
                         }
                         else
@@ -1817,7 +1812,7 @@ namespace iScadaEdit
                             colorindex = str.IndexOf('#');
                             if (colorindex > 0)
                             {
-                                FEventSetFrom.sValue = str.Substring(0, colorindex);
+                                FEventSetForm.sValue = str.Substring(0, colorindex);
                                 str = str.Remove(0, colorindex + 1);
                                 if (str != "")
                                 {
@@ -1833,45 +1828,45 @@ namespace iScadaEdit
                         }
                         else
                         {
-                            FEventSetFrom.sValue = "";
+                            FEventSetForm.sValue = "";
                         }
                     }
                 }
-                FEventSetFrom.ShowDialog();
-                if (FEventSetFrom.DialogResult == DialogResult.OK)
+                FEventSetForm.ShowDialog();
+                if (FEventSetForm.DialogResult == DialogResult.OK)
                 {
                     // Unlike the shape event editor, choosing an empty kind here leaves the cell
                     // unchanged.
-                    if (FEventSetFrom.sComboxContent == "")
+                    if (FEventSetForm.sComboxContent == "")
                     {
                     }
                     else
                     {
-                        if (FEventSetFrom.sContent == "")
+                        if (FEventSetForm.sContent == "")
                         {
                             MessageBox.Show("没有选择事件内容!");
-                            FEventSetFrom.Dispose();
+                            FEventSetForm.Dispose();
                             return ;
                         }
-                        if (FEventSetFrom.sComboxContent == "设置变量值")
+                        if (FEventSetForm.sComboxContent == "设置变量值")
                         {
-                            if (FEventSetFrom.sValue == "")
+                            if (FEventSetForm.sValue == "")
                             {
                                 MessageBox.Show("没有设定变量串!");
-                                FEventSetFrom.Dispose();
+                                FEventSetForm.Dispose();
                                 return ;
                             }
-                            string strSelect = "#" + FEventSetFrom.sComboxContent + "#" + FEventSetFrom.sContent + "#" + FEventSetFrom.sValue + "#";
+                            string strSelect = "#" + FEventSetForm.sComboxContent + "#" + FEventSetForm.sContent + "#" + FEventSetForm.sValue + "#";
                             theGrid[Row, Column] = new SourceGrid.Cells.Cell(strSelect, typeof(string));
                         }
                         else
                         {
-                            string strSelect = "#" + FEventSetFrom.sComboxContent + "#" + FEventSetFrom.sContent + "#";
+                            string strSelect = "#" + FEventSetForm.sComboxContent + "#" + FEventSetForm.sContent + "#";
                             theGrid[Row, Column] = new SourceGrid.Cells.Cell(strSelect, typeof(string));
                         }
                     }
                 }
-                FEventSetFrom.Dispose();
+                FEventSetForm.Dispose();
             }
             // Cells are resized after any edit so longer expressions stay readable.
             theGrid.AutoSizeCells();
@@ -1889,17 +1884,17 @@ namespace iScadaEdit
             string theFileName = myProjectFullName + @"\" + myProjectName +".iScada";
             m_solutionExplorer.saveTreeSolution(theFileName);
             //保存动画设备
-            string theDevName;
+            string fileName;
             foreach (virtualForm theForm in DeviceFormList)
             {
-                theDevName = myProjectFullName + @"\" + theForm.Text + ".dev";
-                theForm.SaveVar(theDevName);
+                fileName = myProjectFullName + @"\" + theForm.Text + ".dev";
+                theForm.SaveVar(fileName);
             }
             //保存画面
             foreach (FormEdit theForm in editFormList)
             {
-                theDevName = myProjectFullName + @"\" + theForm.Text;
-                theForm.CommandSave(theDevName);
+                fileName = myProjectFullName + @"\" + theForm.Text;
+                theForm.CommandSave(fileName);
             }
         }
         //搜索选中的窗口
@@ -2473,8 +2468,7 @@ namespace iScadaEdit
         #endregion
         private void 查看ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string fn = m_solutionExplorer.solutionwindow.SelectedNode.Text;
-            LookOrCreateForm(fn);
+            LookOrCreateForm(m_solutionExplorer.solutionwindow.SelectedNode.Text);
         }
         /// <summary>
         /// Closes and forgets the screen whose Text is name, then deletes its file. The

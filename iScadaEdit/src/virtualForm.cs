@@ -687,11 +687,11 @@ namespace iScadaEdit
             // The selected row indexes are turned into RowInfo objects before anything is removed.
             // Removing a row shifts the indexes of the rows after it, so a stored index would
             // point at the wrong row.
-            int[] rowstext = grid1.Selection.GetSelectionRegion().GetRowsIndex();
+            int[] rowsIndex = grid1.Selection.GetSelectionRegion().GetRowsIndex();
 
-            RowInfo[] rows = new RowInfo[rowstext.Length];
+            RowInfo[] rows = new RowInfo[rowsIndex.Length];
             for (int i = 0; i < rows.Length; i++)
-                rows[i] = grid1.Rows[rowstext[i]];
+                rows[i] = grid1.Rows[rowsIndex[i]];
 
             foreach (RowInfo r in rows)
                 grid1.Rows.Remove(r.Index);
