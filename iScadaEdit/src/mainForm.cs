@@ -477,7 +477,6 @@ namespace iScadaEdit
                 {
                     string str;
                     int colorindex;
-                    BaseDrawObject theCircle = theObj;
 
                     switch (e.ChangedItem.Label)
                     {
@@ -490,29 +489,29 @@ namespace iScadaEdit
                                 colorindex = str.IndexOf('#');
                                 if (colorindex > 0)
                                 {
-                                    theCircle.edgeColorName = str.Substring(0, colorindex);
+                                    theObj.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
                                     if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newEdgeColor = Color.FromArgb(argb);
+                                        theObj.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
-                                        theCircle.edgeColorName = "";
+                                        theObj.edgeColorName = "";
                                     }
                                 }
                             }
                             else
                             {
-                                theCircle.edgeColorName = "";
+                                theObj.edgeColorName = "";
                             }
                             break;
                         case "边缘宽":
-                            theCircle.edgeWidthName = e.ChangedItem.Value.ToString();
+                            theObj.edgeWidthName = e.ChangedItem.Value.ToString();
                             break;
                         case "可见":
-                            theCircle.visibleName = e.ChangedItem.Value.ToString();
+                            theObj.visibleName = e.ChangedItem.Value.ToString();
                             break;
                         case "填充色":
                             str = e.ChangedItem.Value.ToString();
@@ -526,35 +525,35 @@ namespace iScadaEdit
                                 // the edge colour handling just above.
                                 if (colorindex > 0)
                                 {
-                                    theCircle.FillColorName = str.Substring(0, colorindex);
+                                    theObj.FillColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
                                     if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theCircle.newFillColor = Color.FromArgb(argb);
+                                        theObj.newFillColor = Color.FromArgb(argb);
                                     }
                                 }
                                 else
                                 {
-                                    theCircle.FillColorName = "";
+                                    theObj.FillColorName = "";
                                 }
                             }
                             else
                             {
-                                theCircle.FillColorName = "";
+                                theObj.FillColorName = "";
                             }
                             break;
                         case "X位置":
-                            theCircle.xName = e.ChangedItem.Value.ToString();
+                            theObj.xName = e.ChangedItem.Value.ToString();
                             break;
                         case "Y位置":
-                            theCircle.yName = e.ChangedItem.Value.ToString();
+                            theObj.yName = e.ChangedItem.Value.ToString();
                             break;
                         case "宽度":
-                            theCircle.widthName = e.ChangedItem.Value.ToString();
+                            theObj.widthName = e.ChangedItem.Value.ToString();
                             break;
                         case "高度":
-                            theCircle.heightName = e.ChangedItem.Value.ToString();
+                            theObj.heightName = e.ChangedItem.Value.ToString();
                             break;
                         // Rotation is listed, but no field stores it.
                         case "旋转":
@@ -562,7 +561,7 @@ namespace iScadaEdit
 
                     }
                     // Position, size, colour, width and visibility all count towards bHaveAction.
-                    if (theCircle.edgeColorName == "" && theCircle.edgeWidthName == "" && theCircle.visibleName == "" && theCircle.FillColorName == "" && theCircle.xName == "" && theCircle.yName == "" && theCircle.widthName == "" && theCircle.heightName == "")
+                    if (theObj.edgeColorName == "" && theObj.edgeWidthName == "" && theObj.visibleName == "" && theObj.FillColorName == "" && theObj.xName == "" && theObj.yName == "" && theObj.widthName == "" && theObj.heightName == "")
                     {
                         theObj.bHaveAction = false;
                     }
@@ -578,7 +577,6 @@ namespace iScadaEdit
                 {
                     string str;
                     int colorindex;
-                    BaseDrawObject theRectangle = theObj;
 
                     switch (e.ChangedItem.Label)
                     {
@@ -591,29 +589,29 @@ namespace iScadaEdit
                                 colorindex = str.IndexOf('#');
                                 if (colorindex > 0)
                                 {
-                                    theRectangle.edgeColorName = str.Substring(0, colorindex);
+                                    theObj.edgeColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
                                     if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theRectangle.newEdgeColor = Color.FromArgb(argb);
+                                        theObj.newEdgeColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
-                                        theRectangle.edgeColorName = "";
+                                        theObj.edgeColorName = "";
                                     }
                                 }
                             }
                             else
                             {
-                                theRectangle.edgeColorName = "";
+                                theObj.edgeColorName = "";
                             }
                             break;
                         case "边缘宽":
-                            theRectangle.edgeWidthName = e.ChangedItem.Value.ToString();
+                            theObj.edgeWidthName = e.ChangedItem.Value.ToString();
                             break;
                         case "可见":
-                            theRectangle.visibleName = e.ChangedItem.Value.ToString();
+                            theObj.visibleName = e.ChangedItem.Value.ToString();
                             break;
                         case "填充色":
                             str = e.ChangedItem.Value.ToString();
@@ -624,48 +622,48 @@ namespace iScadaEdit
                                 colorindex = str.IndexOf('#');
                                 if (colorindex > 0)
                                 {
-                                    theRectangle.FillColorName = str.Substring(0, colorindex);
+                                    theObj.FillColorName = str.Substring(0, colorindex);
                                     str = str.Remove(0, colorindex + 1);
                                     colorindex = str.IndexOf('#');
                                     if (colorindex > 0 && int.TryParse(str.Substring(0, colorindex), out argb))
                                     {
-                                        theRectangle.newFillColor = Color.FromArgb(argb);
+                                        theObj.newFillColor = Color.FromArgb(argb);
                                     }
                                     else
                                     {
-                                        theRectangle.FillColorName = "";
+                                        theObj.FillColorName = "";
                                     }
                                 }
                             }
                             else
                             {
-                                theRectangle.FillColorName = "";
+                                theObj.FillColorName = "";
                             }
                             break;
                         case "X位置":
-                            theRectangle.xName = e.ChangedItem.Value.ToString();
+                            theObj.xName = e.ChangedItem.Value.ToString();
                             break;
                         case "Y位置":
-                            theRectangle.yName = e.ChangedItem.Value.ToString();
+                            theObj.yName = e.ChangedItem.Value.ToString();
                             break;
                         case "宽度":
-                            theRectangle.widthName = e.ChangedItem.Value.ToString();
+                            theObj.widthName = e.ChangedItem.Value.ToString();
                             break;
                         case "高度":
-                            theRectangle.heightName = e.ChangedItem.Value.ToString();
+                            theObj.heightName = e.ChangedItem.Value.ToString();
                             break;
                         case "旋转":
                             break;
                         case "文本":
-                            theRectangle.textName = e.ChangedItem.Value.ToString();
+                            theObj.textName = e.ChangedItem.Value.ToString();
                             break;
                         case "文本格式":
                             // Format is saved as entered. It is not part of the bHaveAction test,
                             // so a text format alone does not mark the shape as animated.
-                            theRectangle.Format = e.ChangedItem.Value.ToString();
+                            theObj.Format = e.ChangedItem.Value.ToString();
                             break;
                     }
-                    if (theRectangle.edgeColorName == "" && theRectangle.edgeWidthName == "" && theRectangle.visibleName == "" && theRectangle.FillColorName == "" && theRectangle.xName == "" && theRectangle.yName == "" && theRectangle.widthName == "" && theRectangle.heightName == ""&& theRectangle.textName=="")
+                    if (theObj.edgeColorName == "" && theObj.edgeWidthName == "" && theObj.visibleName == "" && theObj.FillColorName == "" && theObj.xName == "" && theObj.yName == "" && theObj.widthName == "" && theObj.heightName == ""&& theObj.textName=="")
                     {
                         theObj.bHaveAction = false;
                     }
@@ -890,15 +888,15 @@ namespace iScadaEdit
                 // After the str == "" test above, this condition is always true.
                 if (str.Length > 0)
                 {
-                    int colorindex = str.IndexOf('#');
-                    if (colorindex == 0)
+                    int iPos = str.IndexOf('#');
+                    if (iPos == 0)
                     {
                         str = str.Remove(0, 1);
-                        colorindex = str.IndexOf('#');
-                        if (colorindex > 0)
+                        iPos = str.IndexOf('#');
+                        if (iPos > 0)
                         {
-                            FEventSetForm.sComboxContent = str.Substring(0, colorindex);
-                            str = str.Remove(0, colorindex + 1);
+                            FEventSetForm.sComboxContent = str.Substring(0, iPos);
+                            str = str.Remove(0, iPos + 1);
                         }
                         else
                         {
@@ -911,11 +909,11 @@ namespace iScadaEdit
                         MessageBox.Show("事件字符串格式错误!");
                         return cp.Value;
                     }
-                    colorindex = str.IndexOf('#');
-                    if (colorindex > 0)
+                    iPos = str.IndexOf('#');
+                    if (iPos > 0)
                     {
-                        FEventSetForm.sContent = str.Substring(0, colorindex);
-                        str = str.Remove(0, colorindex + 1);
+                        FEventSetForm.sContent = str.Substring(0, iPos);
+                        str = str.Remove(0, iPos + 1);
                     }
                     else
                     {
@@ -926,11 +924,11 @@ namespace iScadaEdit
                     // after it only shows a warning, and the dialog still opens.
                     if (str != "")
                     {
-                        colorindex = str.IndexOf('#');
-                        if (colorindex > 0)
+                        iPos = str.IndexOf('#');
+                        if (iPos > 0)
                         {
-                            FEventSetForm.sValue = str.Substring(0, colorindex);
-                            str = str.Remove(0, colorindex + 1);
+                            FEventSetForm.sValue = str.Substring(0, iPos);
+                            str = str.Remove(0, iPos + 1);
                             if (str != "")
                             {
                                 MessageBox.Show("事件字符串格式错误!");
@@ -1775,15 +1773,15 @@ namespace iScadaEdit
                 {
                     if (str.Length > 0)
                     {
-                        int colorindex = str.IndexOf('#');
-                        if (colorindex == 0)
+                        int iPos = str.IndexOf('#');
+                        if (iPos == 0)
                         {
                             str = str.Remove(0, 1);
-                            colorindex = str.IndexOf('#');
-                            if (colorindex > 0)
+                            iPos = str.IndexOf('#');
+                            if (iPos > 0)
                             {
-                                FEventSetForm.sComboxContent = str.Substring(0, colorindex);
-                                str = str.Remove(0, colorindex + 1);
+                                FEventSetForm.sComboxContent = str.Substring(0, iPos);
+                                str = str.Remove(0, iPos + 1);
                             }
                             else
                             {
@@ -1796,11 +1794,11 @@ namespace iScadaEdit
                             MessageBox.Show("事件字符串格式错误!");
                             return;
                         }
-                        colorindex = str.IndexOf('#');
-                        if (colorindex > 0)
+                        iPos = str.IndexOf('#');
+                        if (iPos > 0)
                         {
-                            FEventSetForm.sContent = str.Substring(0, colorindex);
-                            str = str.Remove(0, colorindex + 1);
+                            FEventSetForm.sContent = str.Substring(0, iPos);
+                            str = str.Remove(0, iPos + 1);
                         }
                         else
                         {
@@ -1809,11 +1807,11 @@ namespace iScadaEdit
                         }
                         if (str != "")
                         {
-                            colorindex = str.IndexOf('#');
-                            if (colorindex > 0)
+                            iPos = str.IndexOf('#');
+                            if (iPos > 0)
                             {
-                                FEventSetForm.sValue = str.Substring(0, colorindex);
-                                str = str.Remove(0, colorindex + 1);
+                                FEventSetForm.sValue = str.Substring(0, iPos);
+                                str = str.Remove(0, iPos + 1);
                                 if (str != "")
                                 {
                                     MessageBox.Show("事件字符串格式错误!");
